@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class Bgm : MonoBehaviour
+{
+	public Bgm()
+	{
+	}
+	
+	public virtual void Awake()
+	{
+		if (!(bool)(Common.bgm))
+		{
+			Common.bgm = GetComponent(typeof(AudioSource)) as AudioSource;
+			DontDestroyOnLoad(this);
+		}
+	}
+	
+	public virtual void Main()
+	{
+	}
+	
+}

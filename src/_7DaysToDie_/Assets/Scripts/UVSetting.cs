@@ -1,0 +1,87 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class UVSetting : MonoBehaviour
+{
+	public virtual void Start()
+	{
+		_material = ((Component)this).GetComponent<Renderer>().material;
+	}
+
+	public virtual void Update()
+	{
+		setTextureOffsetNums(UnityBuiltins.parseInt(offsetX), UnityBuiltins.parseInt(offsetY), (int)lengthX, (int)lengthY);
+	}
+
+	public virtual void setMaterial(int num)
+	{
+		if (((materials != null) ? materials.Length : 0) > 0 && num >= 0 && num < ((materials != null) ? materials.Length : 0))
+		{
+			((Component)this).GetComponent<Renderer>().material = materials[num];
+			_material = ((Component)this).GetComponent<Renderer>().material;
+		}
+	}
+
+	public virtual void setTextureOffsetNums(int x, int y, int lengthX, int lengthY)
+	{
+		if (_saveOffsetX != lengthX || _saveOffsetY != lengthY)
+		{
+			_saveOffsetX = lengthX;
+			_saveOffsetY = lengthY;
+			_scale.x = 1.0f / (float)lengthX;
+			_scale.y = 1.0f / (float)lengthY;
+			_material.SetTextureScale("_MainTex", _scale);
+		}
+		if (_saveLengthX != x || _saveLengthY != y)
+		{
+			_saveLengthX = x;
+			_saveLengthY = y;
+			_offset.x = _scale.x * (float)x;
+			_offset.y = _scale.y * (float)y;
+			_offset.y = 1.0f - _offset.y - _scale.y;
+			_material.SetTextureOffset("_MainTex", _offset);
+		}
+	}
+
+	public float offsetX;
+
+	public float offsetY;
+
+	public float lengthX;
+
+	public float lengthY;
+
+	public Material[] materials;
+
+	private int _saveOffsetX;
+
+	private int _saveOffsetY;
+
+	private int _saveLengthX;
+
+	private int _saveLengthY;
+
+	private Vector2 _offset;
+
+	private Vector2 _scale;
+
+	private Material _material;
+
+	public UVSetting() : base()
+	{
+		lengthX = 1f;
+		lengthY = 1f;
+		_saveOffsetX = -1;
+		_saveOffsetY = -1;
+		_saveLengthX = -1;
+		_saveLengthY = -1;
+		_offset = default(Vector2);
+		_scale = default(Vector2);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+internal class CallableAction : Boo.Lang.ICallable {
+	private System.Action _action;
+
+	public CallableAction(System.Action action) {
+		_action = action;
+	}
+	public object Call(object[] args) {
+		_action();
+		return null;
+	}
+}
