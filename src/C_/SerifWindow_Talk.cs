@@ -165,7 +165,7 @@ public class SerifWindow_Talk : MonoBehaviour
 					//questionがある場合は表示後に選択肢を出す
 					if(_questionNextIDs[_effectCount, 0] != -1)	//question
 					{
-						_serifWindow.setTextAnimation(_name + _texts[_effectCount], _characterIDs[_effectCount], _effects[_effectCount], () => {
+						_serifWindow.setTextAnimation(_name + _texts[_effectCount], _characterIDs[_effectCount], _effects[_effectCount], new CallableAction(() => {
 							_effectFlag = true;
 							_serifWindow.setNextIconEnabled(false);
 							_buttonQuestionCursor.SetActive(true);
@@ -188,7 +188,7 @@ public class SerifWindow_Talk : MonoBehaviour
 							}
 							//選択肢数から各々のYを決定して表示
 							buttonPositionY(num);
-						});
+						}));
 					}
 					//質問でない場合のみここに通る
 					else

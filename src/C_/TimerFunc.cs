@@ -46,6 +46,10 @@ public class TimerFunc : MonoBehaviour
 			_countID = 0;
 		return num;
 	}
+	public virtual int setFunc(Boo.Lang.ICallable func, float time)
+	{
+		return setFunc(() => func.Call(new object[0]), time);
+	}
 	public virtual void stopFunc(int id)
 	{
 		if(_coroutines[id] != null)

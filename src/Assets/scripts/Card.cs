@@ -51,6 +51,9 @@ public class Card : MonoBehaviour
 	
 	public virtual void setAlpha(float alpha)
 	{
+		Color color = (GetComponent(typeof(Image)) as Image).color;
+		color.a = alpha;
+		(GetComponent(typeof(Image)) as Image).color = color;
 	}
 	
 	public virtual void setCardType(int cardID, int type, int id)
@@ -209,7 +212,7 @@ public class Card : MonoBehaviour
 		_completeFunc = completeFunc;
 		_position.x = x;
 		_position.y = y;
-		iTween.MoveTo(gameObject, iTween.Hash("time", 1, "delay", delay, "oncomplete", "complete"));
+		iTween.MoveTo(gameObject, iTween.Hash("position", _position, "time", 1, "delay", delay, "oncomplete", "complete"));
 	}
 	
 	public virtual void setImage(int type, int id)

@@ -253,7 +253,7 @@ public class SerifWindow : MonoBehaviour
 		_textAnimationFlag = true;
 		state.characterIndex = state.id - 1;
 		setWindowVisibleAnimation(flag: true, null);
-		setCharacterVisibleAnimation(state.characterIndex, new CompilerGenerated.aq(new CharacterShownCallback(state, this).Invoke));
+		setCharacterVisibleAnimation(state.characterIndex, new CallableAction(new CharacterShownCallback(state, this).Invoke));
 	}
 
 	public virtual void textAnimation()

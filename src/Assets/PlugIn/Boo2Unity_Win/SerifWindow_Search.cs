@@ -31,6 +31,7 @@ public class SerifWindow_Search : MonoBehaviour
 	{
 		_serifWindow.resetTextObj();
 		_serifWindow.setVisible(flag: true);
+		_serifWindow.setTextAnimation(str, id, effectName, func);
 	}
 
 	public virtual void setCharacterSubImage(int id, string effectName)

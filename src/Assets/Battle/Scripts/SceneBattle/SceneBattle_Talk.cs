@@ -38,13 +38,13 @@ public class SceneBattle_Talk : MonoBehaviour {
 		_serifWindow.getSerifWindow().setWindowVisibleAnimation(true, new CallableAction(delegate() {
 			_serifWindow.setData("SceneTalk/SceneTalk_" + Common.getSceneTalkID() + "_" + _talkModeID);
 		}));
-		_serifWindow.setEndFunc(new CallableAction(delegate() {
+		_serifWindow.setEndFunc(delegate() {
 			_serifWindow.getSerifWindow().setWindowVisibleAnimation(false, new CallableAction(delegate() {
 				_canvasTalk.gameObject.SetActive(false);
 				if(func != null) func.Call(new object[0]);
 			}));
 			
-		}));
+		});
 	}
 	
 	

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Base;
 using System;
 using Boo.Lang;
 
@@ -149,7 +148,7 @@ public class SceneSearch : MonoBehaviour
             //現在地のマップアイコンを設置して
             dungeonMovePositionSave();
             _timerFunc.setFunc(delegate {
-                _fieldName.setText(text, delegate{
+                _fieldName.setText(text, new CallableAction(delegate{
                     _fieldName.setDelay(1.5f);
                     _buttonDownFlag=false;
                     _inputFlag=true;
@@ -161,7 +160,7 @@ public class SceneSearch : MonoBehaviour
                     _hpIcon.gameObject.SetActive(true);
                     _cardIcon.gameObject.SetActive(true);
                     GameObject.Find("Canvas/Title/Text").GetComponent<Text>().text=text;
-                });
+                }));
             },0.5f);
         }
         else
@@ -273,7 +272,7 @@ public class SceneSearch : MonoBehaviour
             _position.x = 4 * x;
             _position.y = _camera.transform.localPosition.y;
             _position.z = 4 * z;
-            ((DungeonCamera)_camera.GetComponent (typeof(DungeonCamera))).move (_position, delegate() {completeCameraMove ();});
+            ((DungeonCamera)_camera.GetComponent (typeof(DungeonCamera))).move (_position, new CallableAction(delegate() {completeCameraMove ();}));
         }
     }
 
@@ -289,7 +288,7 @@ public class SceneSearch : MonoBehaviour
         else if(_dirID==1)rotY=90;
         else if(_dirID==2)rotY=180;
         else if(_dirID==3)rotY=270;
-        ((DungeonCamera)_camera.GetComponent(typeof(DungeonCamera))).rotationY(rotY, delegate(){completeDirMove();});
+        ((DungeonCamera)_camera.GetComponent(typeof(DungeonCamera))).rotationY(rotY, new CallableAction(delegate(){completeDirMove();}));
     }
 
     public virtual void completeDirMove()
@@ -325,10 +324,10 @@ public class SceneSearch : MonoBehaviour
                 buttonUp();
                 _inputFlag=false;
                 _menuButtons.SetActive(false);
-                _fieldName.setText("カード["+Common.getCardDataName(Common.getCardDataNum(5,eve.getID()-40))+"]をゲットしました！",delegate{
+                _fieldName.setText("カード["+Common.getCardDataName(Common.getCardDataNum(5,eve.getID()-40))+"]をゲットしました！",new CallableAction(delegate{
                     _inputFlag=true;
                     _menuButtons.SetActive(true);
-                });
+                }));
             }
             else if(type=="Life")
             {
@@ -341,10 +340,10 @@ public class SceneSearch : MonoBehaviour
                 _inputFlag=false;
                 _menuButtons.SetActive(false);
                 Common.addUpLife(1000);
-                _fieldName.setText("ライフ(+1000)をゲットしました！",delegate{
+                _fieldName.setText("ライフ(+1000)をゲットしました！",new CallableAction(delegate{
                     _inputFlag=true;
                     _menuButtons.SetActive(true);
-                });
+                }));
             }
             else if(type=="Piece")
             {
@@ -356,10 +355,10 @@ public class SceneSearch : MonoBehaviour
                 _inputFlag=false;
                 _menuButtons.SetActive(false);
                 Common.setSaveGetSliceImageFlags(eve.getID(),true);
-                _fieldName.setText_piece("画像のピース"+(eve.getID()+1)+"をゲットしました！",eve.getID(),delegate{
+                _fieldName.setText_piece("画像のピース"+(eve.getID()+1)+"をゲットしました！",eve.getID(),new CallableAction(delegate{
                     _inputFlag=true;
                     _menuButtons.SetActive(true);
-                });
+                }));
             }
             else if (type == "Talk")
             {
@@ -370,10 +369,10 @@ public class SceneSearch : MonoBehaviour
                 buttonUp ();
                 _inputFlag = false;
                 _menuButtons.SetActive (false);
-                _fieldName.setText (eve.getText (), delegate {
+                _fieldName.setText (eve.getText (), new CallableAction(delegate {
                     _inputFlag = true;
                     _menuButtons.SetActive (true);
-                });
+                }));
             }
             else if(type=="Warp")
             {
@@ -382,7 +381,7 @@ public class SceneSearch : MonoBehaviour
                 if(eve.getText()!=string.Empty)
                 {
                     _inputFlag=false;
-                    GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeOut(delegate{
+                    GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeOut(new CallableAction(delegate{
                         string[] num=eve.getText().Split("_"[0]);
                         _positionNumX=int.Parse(num[0]);
                         _positionNumZ=int.Parse(num[1]);
@@ -404,8 +403,8 @@ public class SceneSearch : MonoBehaviour
                             "easeType", "linear"
                         ));
                         ((DungeonCamera)_camera.GetComponent(typeof(DungeonCamera))).setSaveDir(dir);
-                        GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeIn(completeDirMove);
-                    });
+                        GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeIn(new CallableAction(completeDirMove));
+                    }));
                 }
             }
             else if(type=="Boss")
@@ -511,7 +510,7 @@ public class SceneSearch : MonoBehaviour
         {
             Transform canvas = GameObject.Find("Canvas").transform;
             canvas.Find("BlockImage").gameObject.SetActive(true);
-            GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeOut(delegate{
+            GameObject.Find("Canvas").transform.Find("EffectFilm").gameObject.GetComponent<EffectFilm>().fadeOut(new CallableAction(delegate{
                 //セーブ データ  データ・ゲーム進行位置
                 //現在のスライス画像セーブフラグ
                 Common.saveSaveGetSliceImageFlags(Common.getCharacterID());
@@ -528,7 +527,7 @@ public class SceneSearch : MonoBehaviour
 
                 Common.dataSave();
                 SceneManager.LoadScene(name);
-            });
+            }));
         }
     }
 

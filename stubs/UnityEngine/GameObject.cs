@@ -1,0 +1,152 @@
+// Stand-in for the Unity engine (UnityEngine): plain, no renderer. GameObject: name, tag, active state,
+// its components (AddComponent, GetComponent by type / generic / class name, base types find subclasses),
+// SendMessage, and the searches GameObject.Find (name or path, active objects only) and
+// FindGameObjectsWithTag.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1,
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> _components = new List<Component>();
+		internal readonly Transform _transform;
+		internal bool _activeSelf = true;
+		internal string _tag = "Untagged";
+		internal bool _keep;      // DontDestroyOnLoad
+		internal bool _isAsset;   // a registered prefab (or part of one): outside the scene
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name)
+		{
+			_name = name ?? string.Empty;
+			_transform = new Transform();
+			_transform._gameObject = this;
+			_components.Add(_transform);
+			Engine.AddObject(this);
+		}
+
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type type in components) AddComponent(type);
+		}
+
+		public Transform transform { get { return _transform; } }
+		public GameObject gameObject { get { return this; } }
+
+		public string tag
+		{
+			get { return _tag; }
+			set { _tag = value ?? "Untagged"; }
+		}
+
+		public bool activeSelf { get { return _activeSelf; } }
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				for (Transform t = _transform; t is not null; t = t._parent)
+					if (!t._gameObject._activeSelf) return false;
+				return true;
+			}
+		}
+
+		// Activating runs Awake of components not yet awakened (deferred inside Engine.Build);
+		// deactivating ends the coroutines of the object and its children.
+		public void SetActive(bool value)
+		{
+			if (_activeSelf == value) return;
+			bool was = activeInHierarchy;
+			_activeSelf = value;
+			Engine.ActiveChanged(this, was);
+		}
+
+		// --- components
+		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType, true); }
+		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T), true); }
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in _components)
+				if (type.IsInstanceOfType(c) && !c._destroyed) return c;
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (Component c in _components)
+				if (c is T t && !c._destroyed) return t;
+			return default(T);
+		}
+
+		// By class name ("Image", "DungeonCharacter"); a base class name finds a subclass too.
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in _components)
+				for (Type t = c.GetType(); t is not null && t != typeof(Component); t = t.BaseType)
+					if ((t.Name == type || t.FullName == type) && !c._destroyed) return c;
+			return null;
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			var found = new List<Component>();
+			foreach (Component c in _components)
+				if (type.IsInstanceOfType(c) && !c._destroyed) found.Add(c);
+			return found.ToArray();
+		}
+
+		public T[] GetComponents<T>()
+		{
+			var found = new List<T>();
+			foreach (Component c in _components)
+				if (c is T t && !c._destroyed) found.Add(t);
+			return found.ToArray();
+		}
+
+		// Depth first from this object; only objects active in the hierarchy count (as in Unity).
+		// GetComponentInChildren<Transform>() is this object's own transform when it is active.
+		public T GetComponentInChildren<T>()
+		{
+			if (activeInHierarchy)
+			{
+				T own = GetComponent<T>();
+				if (own != null) return own;
+			}
+			foreach (Transform child in _transform._children.ToArray())
+			{
+				T found = child._gameObject.GetComponentInChildren<T>();
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+
+		// --- messages: calls the method (any visibility) on every script of the object; not sent to an
+		// inactive object. An argument is converted to the parameter type when it can be (int -> float).
+		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
+
+		// --- searches
+		// A name ("Main Camera") or a path ("SE/Click", "Canvas/Title/Text"; "/A/B" from a root);
+		// active objects only; the first in creation order.
+		public static GameObject Find(string name) { return Engine.FindPath(name, true); }
+
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			var found = new List<GameObject>();
+			foreach (GameObject go in Engine.Objects)
+				if (!go._destroyed && go._tag == tag && go.activeInHierarchy) found.Add(go);
+			return found.ToArray();
+		}
+	}
+}
