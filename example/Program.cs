@@ -40,20 +40,25 @@ namespace Example
 			Scenes.Register();
 		}
 
-		// Runs one command line, printing to Console.Out. Errors print as one line starting with "error:".
+		// Runs one command line, printing to Console.Out. Errors print as one line starting with "error:",
+		// also what the engine logs (an exception in a script's Update, a coroutine, a tween...: the frame goes on).
 		public static void Command(string line)
 		{
 			var a = Split(line);
 			if (a.Count == 0 || a[0].StartsWith("#")) return;
+			_err = Console.Error;
+			_log = new System.IO.StringWriter();
+			_last = null;
+			Console.SetError(_log);
 			try
 			{
 				switch (a[0])
 				{
-					case "scene": Need(a, 2, "scene NAME"); SceneManager.LoadScene(Rest(a, 1)); Steps(1); break;
+					case "scene": Need(a, 2, "scene NAME"); SceneManager.LoadScene(Rest(a, 1)); Steps(2); break; // the frame that loads it, then its first frame (Start)
 					case "wait": Need(a, 2, "wait SECONDS"); Steps((int)Math.Round(float.Parse(a[1], Inv) * 60)); break;
 					case "key":
 						Need(a, 3, "key KEY down|up");
-						if (a[2] != "down" && a[2] != "up") throw new ArgumentException("key KEY down|up");
+						if (a[2] != "down" && a[2] != "up") throw new ArgumentException("usage: key KEY down|up");
 						Input.SetKey(a[1], a[2] == "down");
 						break;
 					case "mouse": Need(a, 3, "mouse X Y"); Input.SetMousePosition(new Vector3(float.Parse(a[1], Inv), float.Parse(a[2], Inv), 0)); break;
@@ -65,6 +70,30 @@ namespace Example
 				}
 			}
 			catch (Exception e) { Error(e); }
+			finally
+			{
+				Console.SetError(_err);
+				Flush();
+			}
+		}
+
+		static System.IO.TextWriter _err;
+		static System.IO.StringWriter _log;
+		static string _last;
+
+		// The engine's log (stderr) stays on stderr; each message (not its stack lines) is also an error line.
+		static void Flush()
+		{
+			var text = _log.ToString();
+			_log.GetStringBuilder().Clear();
+			if (text.Length == 0) return;
+			_err.Write(text);
+			foreach (var l in text.Split('\n').Select(x => x.TrimEnd('\r')))
+			{
+				if (l.Length == 0 || char.IsWhiteSpace(l[0]) || l == _last) continue;
+				Console.WriteLine("error: " + l);
+				_last = l;
+			}
 		}
 
 		//------------------
@@ -82,6 +111,7 @@ namespace Example
 					if (s != last) Console.WriteLine(s);
 					last = s;
 				}
+				Flush();
 			}
 		}
 
