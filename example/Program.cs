@@ -148,9 +148,9 @@ namespace Example
 			for (int i = 0; i < names.Length; i++)
 			{
 				GameObject go = null;
-				if (i < names.Length - 1 && i == 0)
+				if (i == 0)	// an object already at PATH gets the components (made after its children, as in the editor)
 					go = Engine.AllObjects.FirstOrDefault(g => g.transform.parent == null && g.name == names[0]);
-				else if (i < names.Length - 1)
+				else
 				{
 					var t = cur.transform.Find(names[i]);
 					if (t != null) go = t.gameObject;
@@ -217,19 +217,19 @@ namespace Example
 			}
 		}
 
-		static readonly string[] Visible = { "enabled", "text", "color", "sprite", "sharedMaterial", "isPlaying", "intensity",
-			"orthographicSize", "size", "isKinematic" };
+		static readonly string[] Visible = { "enabled", "text", "color", "sprite", "sharedMaterial", "sharedMesh", "isPlaying", "intensity",
+			"orthographicSize", "size", "isKinematic", "triggers" };
 
 		static void Add(StringBuilder sb, object o, string name)
 		{
 			var v = Read(o, name, out bool ok);
 			if (!ok) return;
-			if (v is Material m)
+			if (v is Material || v is Mesh)
 			{
-				sb.Append(" " + name + "=" + Fmt(m.name));
-				foreach (var n in new[] { "color", "mainTextureOffset", "mainTextureScale" })
+				sb.Append(" " + name + "=" + Fmt(((UnityEngine.Object)v).name));
+				foreach (var n in new[] { "color", "mainTextureOffset", "mainTextureScale", "vertexCount" })
 				{
-					var x = Read(m, n, out bool has);
+					var x = Read(v, n, out bool has);
 					if (has) sb.Append(" " + n + "=" + Fmt(x));
 				}
 			}
@@ -309,6 +309,7 @@ namespace Example
 			}
 			if (t == typeof(GameObject)) return Engine.FindAny(s);
 			if (typeof(Component).IsAssignableFrom(t)) { var g = Engine.FindAny(s); return g == null ? null : g.GetComponent(t); }
+			if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { var o = Resources.Load(s); return t.IsInstanceOfType(o) ? o : null; }	// an asset (material, mesh)
 			return null;
 		}
 
@@ -329,7 +330,7 @@ namespace Example
 						.Select(n => { m.GetFloat(n, out float v); return n + "=" + Fmt(v); });
 					return m.name + "(" + string.Join(",", vols) + ")";
 				case UnityEngine.Object o: return o ? o.name : "null";
-				case Array a: return "[" + string.Join(",", a.Cast<object>().Take(10).Select(Fmt)) + (a.Length > 10 ? ",...(" + a.Length + ")" : "") + "]";
+				case System.Collections.IList a: return "[" + string.Join(",", a.Cast<object>().Take(10).Select(Fmt)) + (a.Count > 10 ? ",...(" + a.Count + ")" : "") + "]";
 				default: return System.Convert.ToString(v, Inv);
 			}
 		}

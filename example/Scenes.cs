@@ -84,7 +84,7 @@ namespace Example
 			Go(Go(null, "SE"), "Click", typeof(AudioSource));
 			Go(null, "Bgm", typeof(AudioSource), typeof(Bgm));
 			var main = Go(null, "Main", typeof(SceneMain));
-			main.GetComponent<SceneMain>()._audioMixer = new AudioMixer { name = "AudioMixer" };
+			main.GetComponent<SceneMain>()._audioMixer = Mixer;	// the mixer asset: one for the run, its volumes stay across scenes
 		}
 
 		// Canvas/SerifWindow (menu) or Canvas_Talk/SerifWindow (battle talk, with SerifWindow_Talk and its buttons)
@@ -168,7 +168,8 @@ namespace Example
 
 		static void Dungeon(GameObject parent, int d)
 		{
-			var dungeon = Go(parent, "DungeonParts_" + d);
+			var dungeon = Go(parent, "DungeonParts_" + d, typeof(MeshFilter), typeof(MeshRenderer), typeof(DungeonPartsDelete));
+			dungeon.GetComponent<Renderer>().sharedMaterial = Wall;	// draws its parts' meshes once combined (DungeonPartsDelete, locked)
 			int mirror = d % 2 == 0 ? -1 : 1;	// even dungeons turn the other way
 			int n = Parts.GetLength(0);
 			Func<int, int, bool> has = (x, z) => Enumerable.Range(0, n).Any(i => Parts[i, 0] * mirror == x && Parts[i, 1] == z);
@@ -178,16 +179,15 @@ namespace Example
 				var part = Go(dungeon, (i + 1).ToString());
 				part.tag = "DungeonPart";
 				Pos(part, 4 * x, 0, 4 * z);
-				Go(part, "Floor", typeof(MeshRenderer)).GetComponent<Renderer>().sharedMaterial = Floor;
+				Quad(part, "Floor", Floor).transform.eulerAngles = new Vector3(90, 0, 0);
 				foreach (var w in new[] { "N|0|1", "E|1|0", "S|0|-1", "W|-1|0" })
 				{
 					var s = w.Split('|');
 					int dx = int.Parse(s[1]), dz = int.Parse(s[2]);
 					if (has(x + dx, z + dz)) continue;
-					var wall = Go(part, "Wall_" + s[0], typeof(MeshRenderer));
+					var wall = Quad(part, "Wall_" + s[0], Wall);
 					Pos(wall, 2 * dx, 2, 2 * dz);
 					wall.transform.eulerAngles = new Vector3(0, dx != 0 ? 90 : 0, 0);
-					wall.GetComponent<Renderer>().sharedMaterial = Wall;
 				}
 			}
 
@@ -225,13 +225,14 @@ namespace Example
 			Camera();
 			var canvas = Go(null, "Canvas");
 			Img(Go(Go(canvas, "Battle"), "Enemy"), "Character");
-			var score = Go(canvas, "Score", typeof(SceneBattle_Score));
+			var score = Go(canvas, "Score");
 			foreach (var s in new[] { "ScoreP", "ScoreE" })
 			{
 				var panel = Img(score, s);
 				Pos(panel, s == "ScoreP" ? -300 : 300, 0);
 				Go(panel, "ScoreCount", typeof(Text), typeof(NumberCount));
 			}
+			score.AddComponent<SceneBattle_Score>();	// after its counters: their Awake comes first
 			Alpha(Img(canvas, "CharacterEfffectFilm", typeof(EffectFilm)), 0);
 			Alpha(Img(canvas, "ClickEvent", typeof(ClickEvent)), 0);
 
@@ -314,6 +315,8 @@ namespace Example
 		// Assets
 		//------------------
 		static Material Wall, Floor;
+		static Mesh QuadMesh;
+		static AudioMixer Mixer;
 
 		static void Assets()
 		{
@@ -321,6 +324,13 @@ namespace Example
 			Floor = Material("地面_1");
 			Engine.RegisterAsset("Materials/壁_1", Wall);
 			Engine.RegisterAsset("Materials/地面_1", Floor);
+			QuadMesh = new Mesh { name = "Quad" };	// Unity's built-in quad: 1 x 1, facing -z
+			QuadMesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) };
+			QuadMesh.triangles = new[] { 0, 3, 1, 3, 0, 2 };
+			Engine.RegisterAsset("Quad", QuadMesh);
+			Mixer = new AudioMixer { name = "AudioMixer" };	// its exposed volumes as saved in the editor: 0 dB
+			Mixer.SetFloat("BGMVolume", 0);
+			Mixer.SetFloat("SEVolume", 0);
 
 			var mapIcon = Go(null, "MapIcon", typeof(Image));
 			Engine.RegisterAsset("MapIcon", mapIcon);
@@ -339,12 +349,14 @@ namespace Example
 			}
 
 			Sprites("cardBack");
+			Sprites("SceneTalk/主人公");	// the talk's pictures (SceneTalk files)
 			for (int i = 1; i <= Characters; i++)
 			{
 				Sprites("card_5_" + i);	// the special card of each dungeon (Common's card table)
 				Sprites("スライスイメージ_" + i);
 				Sprites("スライスイメージ_" + i + "_石差分", 9);
 				Sprites("BattleCharaE" + i);
+				Sprites("SceneTalk/キャラクター_" + i);
 				Sprites("キャラクター_" + i + "_完全");
 				for (int s = 1; s <= 42; s++) Sprites("キャラクター_" + i + "_石_" + s);	// up to 36 stages and 7 more at life 0
 				foreach (var face in new[] { "驚", "怒", "悲" }) Sprites("キャラクター_" + i + "_表情_" + face);
@@ -363,6 +375,16 @@ namespace Example
 			var sprite = UnityEngine.Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 			sprite.name = name;
 			return sprite;
+		}
+
+		// a floor or wall: a 4 x 4 quad drawn with that material
+		static GameObject Quad(GameObject parent, string name, Material material)
+		{
+			var go = Go(parent, name, typeof(MeshFilter), typeof(MeshRenderer));
+			go.GetComponent<MeshFilter>().sharedMesh = QuadMesh;
+			go.GetComponent<Renderer>().sharedMaterial = material;
+			go.transform.localScale = new Vector3(4, 4, 1);
+			return go;
 		}
 
 		static Material Material(string name)

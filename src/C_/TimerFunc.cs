@@ -97,7 +97,7 @@ public class TimerFunc : MonoBehaviour
 			{
 				if(_savePauseTime[i] > 0)
 				{
-					setFunc(_savefunc[i], _savePauseTime[i]);
+					_coroutines[i] = StartCoroutine(onFunc(i, _savePauseTime[i], _savefunc[i]));
 				}
 				else//終わってる
 				{

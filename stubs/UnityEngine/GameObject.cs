@@ -129,6 +129,15 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		// This object's and all below it, depth first; only objects active in the hierarchy count.
+		public T[] GetComponentsInChildren<T>()
+		{
+			var found = new List<T>();
+			foreach (GameObject go in Engine.Tree(this))
+				if (go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
+			return found.ToArray();
+		}
+
 		// --- messages: calls the method (any visibility) on every script of the object; not sent to an
 		// inactive object. An argument is converted to the parameter type when it can be (int -> float).
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }

@@ -117,6 +117,9 @@ namespace UnityEngine
 			}
 		}
 
+		// The placement as a matrix (Mesh.cs), in the plain model: world position, rotation and scale.
+		public Matrix4x4 localToWorldMatrix { get { return new Matrix4x4(position, rotation, lossyScale); } }
+
 		public Vector3 localEulerAngles
 		{
 			get { return _localEulerAngles; }

@@ -44,9 +44,9 @@ public class HPGauge : MonoBehaviour
 			else
 			{
 				this._num++;
-				if(this._num > this._max)
+				if(this._num > this._min)
 				{
-					this._num = this._max;
+					this._num = this._min;
 					this._animationFlag = false;
 				}
 			}

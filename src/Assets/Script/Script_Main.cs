@@ -46,7 +46,9 @@ public class SceneMain : MonoBehaviour {
 
 		if(Common.bgm && !Common.bgm.isPlaying) Common.bgm.Play();
 		if(!Common.bgmFlag) _audioMixer.SetFloat("BGMVolume", -80);
+		else _audioMixer.SetFloat("BGMVolume", 0);
 		if(!Common.seFlag) _audioMixer.SetFloat("SEVolume", -80);
+		else _audioMixer.SetFloat("SEVolume", 0);
 		
 		Transform canvas = GameObject.Find("Canvas").transform;
 		_audioSource_Click = (AudioSource)GameObject.Find("SE/Click").GetComponent(typeof(AudioSource));

@@ -21,6 +21,7 @@ public class UVSetting : MonoBehaviour
 		{
 			((Component)this).GetComponent<Renderer>().material = materials[num];
 			_material = ((Component)this).GetComponent<Renderer>().material;
+			_saveOffsetX = -1;
 		}
 	}
 
@@ -30,6 +31,7 @@ public class UVSetting : MonoBehaviour
 		{
 			_saveOffsetX = lengthX;
 			_saveOffsetY = lengthY;
+			_saveLengthX = -1;
 			_scale.x = 1.0f / (float)lengthX;
 			_scale.y = 1.0f / (float)lengthY;
 			_material.SetTextureScale("_MainTex", _scale);

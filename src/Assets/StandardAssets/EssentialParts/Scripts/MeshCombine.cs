@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [System.Serializable]
 public class MeshCombine : MonoBehaviour
@@ -12,5 +13,24 @@ public class MeshCombine : MonoBehaviour
     /**
     *   メッシュコンバイン
     */
-    public virtual void meshCombine() {}
+    public virtual void meshCombine()
+    {
+        if (@lock) return;
+        List<CombineInstance> combine = new List<CombineInstance>();
+        foreach (Transform child in transform)
+        {
+            foreach (MeshFilter meshFilter in child.GetComponentsInChildren<MeshFilter>())
+            {
+                CombineInstance instance = new CombineInstance();
+                instance.mesh = meshFilter.sharedMesh;
+                instance.transform = meshFilter.transform.localToWorldMatrix;
+                combine.Add(instance);
+            }
+            child.gameObject.SetActive(false);
+        }
+        Mesh mesh = new Mesh();
+        mesh.CombineMeshes(combine.ToArray());
+        ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh = mesh;
+        ((MeshRenderer)GetComponent(typeof(MeshRenderer))).material = material;
+    }
 }

@@ -43,6 +43,7 @@ public class UvSetting : MonoBehaviour
         {
             _saveOffsetX = lengthX;
             _saveOffsetY = lengthY;
+            _saveLengthX = -1;                              // 開始地点も新しい分割数で計算し直す
 
             _scale.x = 1.0f / lengthX;
             _scale.y = 1.0f / lengthY;
