@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): plain, no renderer. The field copy behind
 // Object.Instantiate, after Unity's serialization rules: a script keeps what its constructor made and gets
-// its public (or [SerializeField]) fields of serializable types copied; an engine component (Image,
+// its public fields of serializable types copied; an engine component (Image,
 // SpriteRenderer, ...) gets its whole state copied. References to objects inside the cloned tree are
 // pointed at their clones; arrays and lists are copied.
 using System;
@@ -28,16 +28,11 @@ namespace UnityEngine
 			}
 		}
 
-#pragma warning disable SYSLIB0050 // FieldAttributes.NotSerialized: [NonSerialized], as Unity reads it
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
-			bool marked = false;
-			foreach (object a in f.GetCustomAttributes(false))
-				if (a.GetType().Name == "SerializeField") marked = true;
-			return (f.IsPublic || marked) && SerializableType(f.FieldType);
+			if (f.IsInitOnly) return false;
+			return f.IsPublic && SerializableType(f.FieldType);
 		}
-#pragma warning restore SYSLIB0050
 
 		static bool SerializableType(Type t)
 		{

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): plain, no renderer. Component, Behaviour (enabled) and
 // MonoBehaviour (the scripts' base: StartCoroutine / StopCoroutine), with the coroutine types
-// (Coroutine, YieldInstruction, WaitForSeconds). The engine finds Awake, Start, Update, LateUpdate,
+// (Coroutine, WaitForSeconds). The engine finds Awake, Start, Update,
 // OnDestroy and OnCollisionEnter2D by name, whatever their visibility (Engine.cs runs them).
 using System;
 using System.Collections;
@@ -26,15 +26,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
 
 		// Hooks for the engine's own components.
 		internal virtual void OnCloned() { }        // after Instantiate copied the fields
@@ -58,29 +51,25 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		// Runs the routine at once up to its first yield, then each frame after Update: `yield return null`
-		// waits a frame, WaitForSeconds waits that long in Time.time, an IEnumerator runs nested, a Coroutine
+		// waits a frame, WaitForSeconds waits that long in frame time, an IEnumerator runs nested, a Coroutine
 		// is waited for. It ends when the object is deactivated or destroyed. Refused (null) on an inactive object.
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float _seconds;
 
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour _owner;
 		internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-		internal double _resumeAt = double.NegativeInfinity;   // WaitForSeconds: the Time.time to go on at
+		internal double _resumeAt = double.NegativeInfinity;   // WaitForSeconds: the frame time to go on at
 		internal Coroutine _waitFor;                           // a coroutine to wait for
 		internal int _steppedFrame;                            // the frame it last ran in
 		internal bool _done;

@@ -157,12 +157,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public Vector2 offset { get; set; }
-	}
-
-	public class BoxCollider2D : Collider2D
+	public class BoxCollider2D : Behaviour
 	{
 		public Vector2 size { get; set; } = new Vector2(1f, 1f);
 	}
@@ -175,15 +170,11 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		internal Collision2D(GameObject gameObject, Collider2D collider, Collider2D otherCollider)
+		internal Collision2D(GameObject gameObject)
 		{
 			this.gameObject = gameObject;
-			this.collider = collider;
-			this.otherCollider = otherCollider;
 		}
 
 		public GameObject gameObject { get; }        // the other object
-		public Collider2D collider { get; }          // the other collider
-		public Collider2D otherCollider { get; }     // this object's collider
 	}
 }

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): plain, no renderer. Engine is what Unity's player loop does
 // here, driven by the host (example/) and the tests: the frame step, the lifecycle (Awake / Start / Update /
-// LateUpdate / OnDestroy, found by name through reflection, in creation order), coroutines, the plain 2D
+// OnDestroy, found by name through reflection, in creation order), coroutines, the plain 2D
 // collisions, Destroy at the end of the frame, scene loading through registered builders, the registered
-// assets, and the searches. Not Unity API: the public members below are the host surface agreed in
-// notes/ENGINE_API.md.
+// assets, and the searches. Not Unity API: the public members below are the host's surface (frame step,
+// reset, scene builders, assets, searches).
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -55,18 +54,16 @@ namespace UnityEngine
 			buildDepth = 0;
 			listsDirty = false;
 			time = 0;
-			deltaTime = 1f / 60f;
 			frame = 0;
 			Input.Clear();
 			Random.Reseed();
 		}
 
-		// One frame: advance Time; Start of components not yet started; Update of active, enabled
-		// components (creation order); coroutines; 2D collisions; LateUpdate; end of frame: destroy what
+		// One frame of 1/60 s: advance Time; Start of components not yet started; Update of active, enabled
+		// components (creation order); coroutines; 2D collisions; end of frame: destroy what
 		// Destroy marked, then run a pending SceneManager.LoadScene.
-		public static void Step(float deltaTime = 1f / 60f)
+		public static void Step()
 		{
-			Engine.deltaTime = deltaTime;
 			time += deltaTime;
 			frame++;
 
@@ -81,7 +78,6 @@ namespace UnityEngine
 			RunAll("Update");
 			StepCoroutines();
 			StepCollisions();
-			RunAll("LateUpdate");
 			EndOfFrame();
 		}
 
@@ -97,21 +93,14 @@ namespace UnityEngine
 			if (buildDepth == 0) AwakePending();
 		}
 
-		// Resources.Load(path) / Load<T>(path) answers the first asset registered at path (of that type);
-		// LoadAll<T>(path) all of them (and those under path/ as a folder), in registration order. A Texture2D
-		// registered at path also answers LoadAll<Sprite> with the sprites made from it by Sprite.Create (or
-		// one whole-texture sprite). A GameObject registered here is a prefab: it and its children leave the
-		// scene (never found, updated, awakened, or destroyed by Reset / LoadScene). An asset without a name
-		// takes the last part of the path.
+		// Resources.Load(path) answers the first asset registered at path; LoadAll<T>(path) all of them of
+		// that type (and those under path/ as a folder), in registration order. A GameObject registered here
+		// is a prefab: it and its children leave the scene (never found, updated, awakened, or destroyed by
+		// Reset / LoadScene).
 		public static void RegisterAsset(string path, Object asset)
 		{
 			if (asset is null) throw new ArgumentNullException(nameof(asset));
 			path = NormalizePath(path);
-			if (string.IsNullOrEmpty(asset.name))
-			{
-				int slash = path.LastIndexOf('/');
-				asset.name = slash < 0 ? path : path.Substring(slash + 1);
-			}
 			GameObject go = asset as GameObject ?? (asset as Component)?._gameObject;
 			if (go is not null && !go._isAsset) MakeAsset(go);
 			foreach (var entry in assets)
@@ -289,10 +278,9 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static void SendMessage(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
+		internal static void SendMessage(GameObject go, string methodName, object value, bool hasValue)
 		{
 			if (Object.IsNull(go) || !go.activeInHierarchy) return;
-			bool received = false;
 			foreach (Component c in go._components.ToArray())
 			{
 				if (!(c is MonoBehaviour mb) || mb._destroyed) continue;
@@ -301,38 +289,13 @@ namespace UnityEngine
 				object[] args = null;
 				if (hasValue)
 					foreach (MethodInfo m in candidates)
-						if (m.GetParameters().Length == 1 && TryConvert(value, m.GetParameters()[0].ParameterType, out object arg))
-						{ chosen = m; args = new[] { arg }; break; }
+						if (m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+						{ chosen = m; args = new[] { value }; break; }
 				if (chosen is null)
 					chosen = candidates.FirstOrDefault(m => m.GetParameters().Length == 0);
-				if (chosen is null && !hasValue)
-				{
-					chosen = candidates.FirstOrDefault(m => m.GetParameters().Length == 1);
-					if (chosen is not null)
-					{
-						Type p = chosen.GetParameters()[0].ParameterType;
-						args = new[] { p.IsValueType ? Activator.CreateInstance(p) : null };
-					}
-				}
 				if (chosen is null) continue;
-				received = true;
 				Invoke(mb, chosen, chosen.GetParameters().Length == 0 ? null : args);
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Console.Error.WriteLine("SendMessage " + methodName + " has no receiver!");
-		}
-
-		static bool TryConvert(object value, Type type, out object result)
-		{
-			result = null;
-			if (value is null) { if (type.IsValueType) return false; return true; }
-			if (type.IsInstanceOfType(value)) { result = value; return true; }
-			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
-			{
-				try { result = Convert.ChangeType(value, type, CultureInfo.InvariantCulture); return true; }
-				catch (Exception) { return false; }
-			}
-			return false;
 		}
 
 		// ================================================================ coroutines
@@ -454,8 +417,8 @@ namespace UnityEngine
 		static void Box(BoxCollider2D c, out float x, out float y, out float w, out float h)
 		{
 			Vector3 p = c._gameObject._transform.position, s = c._gameObject._transform.lossyScale;
-			x = p.x + c.offset.x * s.x;
-			y = p.y + c.offset.y * s.y;
+			x = p.x;
+			y = p.y;
 			w = Math.Abs(c.size.x * s.x);
 			h = Math.Abs(c.size.y * s.y);
 		}
@@ -464,7 +427,7 @@ namespace UnityEngine
 		{
 			GameObject go = self._gameObject;
 			if (go._destroyed || !go.activeInHierarchy) return;
-			var collision = new Collision2D(other._gameObject, other, self);
+			var collision = new Collision2D(other._gameObject);
 			foreach (Component c in go._components.ToArray())
 			{
 				if (!(c is MonoBehaviour mb) || mb._destroyed) continue;
@@ -582,8 +545,7 @@ namespace UnityEngine
 		internal static GameObject FindPath(string path, bool activeOnly)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
-			bool rooted = path.StartsWith("/", StringComparison.Ordinal);
-			string[] parts = (rooted ? path.Substring(1) : path).Split('/');
+			string[] parts = path.Split('/');
 			foreach (GameObject go in objects)
 			{
 				if (go._destroyed || (activeOnly && !go.activeInHierarchy)) continue;
@@ -595,7 +557,7 @@ namespace UnityEngine
 					if (t is null || t._gameObject._name != parts[i]) { match = false; break; }
 					t = t._parent;
 				}
-				if (match && (!rooted || t is null)) return go;
+				if (match) return go;
 			}
 			return null;
 		}
@@ -620,24 +582,15 @@ namespace UnityEngine
 			result = null;
 			if (Object.IsNull(asset)) return false;
 			if (type.IsInstanceOfType(asset)) { result = asset; return true; }
-			if (asset is GameObject go && typeof(Component).IsAssignableFrom(type))
-			{
-				result = go.GetComponent(type);
-				return result is not null;
-			}
 			return false;
 		}
 
-		internal static Object LoadAsset(string path, Type type)
+		internal static Object LoadAsset(string path)
 		{
 			path = NormalizePath(path);
 			foreach (var entry in assets)
-				if (entry.Key == path && Fits(entry.Value, type, out Object found)) return found;
-			if (type == typeof(Sprite))
-				foreach (var entry in assets)
-					if (entry.Key == path && entry.Value is Texture2D texture && !texture._destroyed) return texture.Sprites()[0];
-			if (type.IsAssignableFrom(typeof(TextAsset))) return TextFiles.Load(path);
-			return null;
+				if (entry.Key == path && Fits(entry.Value, typeof(Object), out Object found)) return found;
+			return TextFiles.Load(path);
 		}
 
 		internal static List<Object> LoadAllAssets(string path, Type type)
@@ -648,27 +601,16 @@ namespace UnityEngine
 			{
 				if (!(path.Length == 0 || entry.Key == path || entry.Key.StartsWith(path + "/", StringComparison.Ordinal))) continue;
 				if (Fits(entry.Value, type, out Object asset)) { if (!found.Contains(asset)) found.Add(asset); }
-				if (type == typeof(Sprite) && entry.Value is Texture2D texture && !texture._destroyed)
-					foreach (Sprite sprite in texture.Sprites())
-						if (!found.Contains(sprite)) found.Add(sprite);
 			}
-			if (type.IsAssignableFrom(typeof(TextAsset))) found.AddRange(TextFiles.LoadAll(path));
 			return found;
 		}
 
 		// ================================================================ Instantiate
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?._gameObject;
-			if (source is null)
-			{
-				Object copy = original.ShallowCopy();
-				copy._pendingDestroy = false;
-				copy._name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject;
 
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CloneTree(source, map);
@@ -686,10 +628,6 @@ namespace UnityEngine
 			{
 				t._parent = parent;
 				parent._children.Add(t);
-				if (position.HasValue) t.position = position.Value;
-				else if (worldPositionStays) t.position = source._transform.position;
-				if (rotation.HasValue) t.eulerAngles = rotation.Value.eulerAngles;
-				else if (worldPositionStays) t.eulerAngles = source._transform.eulerAngles;
 			}
 			else
 			{
@@ -698,7 +636,7 @@ namespace UnityEngine
 			}
 
 			if (!Building && clone.activeInHierarchy) AwakeTree(clone);
-			return original is Component ? (Object)map[original] : clone;
+			return clone;
 		}
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map)

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver = 0,
 		DontRequireReceiver = 1,
 	}
 
@@ -31,11 +30,6 @@ namespace UnityEngine
 			_transform._gameObject = this;
 			_components.Add(_transform);
 			Engine.AddObject(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components) AddComponent(type);
 		}
 
 		public Transform transform { get { return _transform; } }
@@ -87,21 +81,12 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		// By class name ("Image", "DungeonCharacter"); a base class name finds a subclass too.
+		// By class name ("Image", "DungeonCharacter").
 		public Component GetComponent(string type)
 		{
 			foreach (Component c in _components)
-				for (Type t = c.GetType(); t is not null && t != typeof(Component); t = t.BaseType)
-					if ((t.Name == type || t.FullName == type) && !c._destroyed) return c;
+				if (c.GetType().Name == type && !c._destroyed) return c;
 			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			var found = new List<Component>();
-			foreach (Component c in _components)
-				if (type.IsInstanceOfType(c) && !c._destroyed) found.Add(c);
-			return found.ToArray();
 		}
 
 		public T[] GetComponents<T>()
@@ -139,14 +124,12 @@ namespace UnityEngine
 		}
 
 		// --- messages: calls the method (any visibility) on every script of the object; not sent to an
-		// inactive object. An argument is converted to the parameter type when it can be (int -> float).
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
+		// inactive object. The value goes to a method whose parameter takes it, else to one without parameters.
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false); }
 
 		// --- searches
-		// A name ("Main Camera") or a path ("SE/Click", "Canvas/Title/Text"; "/A/B" from a root);
+		// A name ("Main Camera") or a path ("SE/Click", "Canvas/Title/Text");
 		// active objects only; the first in creation order.
 		public static GameObject Find(string name) { return Engine.FindPath(name, true); }
 

@@ -40,21 +40,13 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		// --- Instantiate: a GameObject (or a component's GameObject) is cloned with its children and components;
-		// the public / [SerializeField] fields of scripts and the state of engine components are copied, and
-		// references into the cloned tree point at the clone. Another asset is copied shallowly.
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Instantiate(original, parent, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Instantiate(original, parent, worldPositionStays, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, true, position, rotation); }
+		// --- Instantiate: a GameObject is cloned with its children and components; the public fields
+		// of scripts and the state of engine components are copied, and references into the cloned tree
+		// point at the clone.
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, null, position, rotation); }
 
 		// Destroys a GameObject (with its children) or a component at the end of the current frame
 		// (Engine.Step); until then it still answers, afterwards it == null.
@@ -67,7 +59,5 @@ namespace UnityEngine
 			if (IsNull(go)) return;
 			go.transform.root.gameObject._keep = true;
 		}
-
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
 }

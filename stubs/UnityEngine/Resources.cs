@@ -13,9 +13,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) { return Engine.LoadAsset(path, typeof(Object)); }
-
-		public static T Load<T>(string path) where T : Object { return (T)Engine.LoadAsset(path, typeof(T)); }
+		public static Object Load(string path) { return Engine.LoadAsset(path); }
 
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
@@ -27,12 +25,9 @@ namespace UnityEngine
 	{
 		readonly string _text;
 
-		public TextAsset() : this(string.Empty) { }
 		public TextAsset(string text) { _text = text ?? string.Empty; }
 
 		public string text { get { return _text; } }
-
-		public override string ToString() { return _text; }
 	}
 
 	// The text files of the Resources folder, each loaded once.
@@ -56,18 +51,6 @@ namespace UnityEngine
 			return file is null ? null : Read(file);
 		}
 
-		internal static IEnumerable<TextAsset> LoadAll(string path)
-		{
-			var found = new List<TextAsset>();
-			TextAsset single = Load(path);
-			if (single is not null) found.Add(single);
-			string dir = Path.Combine(Root, path);
-			if (Directory.Exists(dir))
-				foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-					if (Extensions.Contains(Path.GetExtension(f).ToLowerInvariant())) found.Add(Read(f));
-			return found;
-		}
-
 		static TextAsset Read(string file)
 		{
 			if (!loaded.TryGetValue(file, out TextAsset asset))
@@ -82,43 +65,28 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5,
 	}
 
 	public class Texture : Object
 	{
-		internal int _width, _height;
+		internal int _width;
 
 		public int width { get { return _width; } }
-		public int height { get { return _height; } }
 	}
 
 	public class Texture2D : Texture
 	{
 		Color32[] _pixels;
-		internal readonly List<Sprite> _sprites = new List<Sprite>();   // made from it by Sprite.Create
 
-		public Texture2D(int width, int height)
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			_width = width;
-			_height = height;
 		}
-
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
 		public void SetPixels32(Color32[] colors) { _pixels = colors; }
 
 		public void Apply() { }
-
-		// The sprites made from it; one covering the whole texture when none was made.
-		internal List<Sprite> Sprites()
-		{
-			if (_sprites.Count == 0)
-				Sprite.Create(this, new Rect(0f, 0f, _width, _height), new Vector2(0.5f, 0.5f)).name = name;
-			return _sprites;
-		}
 	}
 
 	public class Sprite : Object
@@ -135,7 +103,6 @@ namespace UnityEngine
 		{
 			var sprite = new Sprite { _texture = texture, _rect = rect };
 			sprite.name = texture is null ? string.Empty : texture.name;
-			texture?._sprites.Add(sprite);
 			return sprite;
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): plain, no renderer. The player's surroundings: Input (keys
-// and mouse as the host sets them: Input.SetKey / SetMousePosition / SetMouseButton), KeyCode, Time
+// and mouse as the host sets them: Input.SetKey / SetMousePosition), KeyCode, Time
 // (advanced only by Engine.Step), Debug.Log (prints a line), Application (Quit prints "quit"), Screen
 // (fixed 1024 x 768) and ScreenCapture (writes a blank placeholder PNG: there is no renderer).
 using System;
@@ -12,55 +12,24 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
+		Q = 113,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		RightShift = 303,
-		LeftShift = 304,
-		RightControl = 305,
-		LeftControl = 306,
-		RightAlt = 307,
-		LeftAlt = 308,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325,
 	}
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static readonly bool[] buttons = new bool[3];
 		static Vector3 mouse;
 
-		static readonly Dictionary<string, KeyCode> keyNames = MakeKeyNames();
-
-		static Dictionary<string, KeyCode> MakeKeyNames()
+		static readonly Dictionary<string, KeyCode> keyNames = new Dictionary<string, KeyCode>
 		{
-			var names = new Dictionary<string, KeyCode>
-			{
-				{ "backspace", KeyCode.Backspace }, { "tab", KeyCode.Tab }, { "return", KeyCode.Return },
-				{ "enter", KeyCode.Return }, { "escape", KeyCode.Escape }, { "space", KeyCode.Space },
-				{ "delete", KeyCode.Delete }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow },
-				{ "right", KeyCode.RightArrow }, { "left", KeyCode.LeftArrow },
-				{ "right shift", KeyCode.RightShift }, { "left shift", KeyCode.LeftShift },
-				{ "right ctrl", KeyCode.RightControl }, { "left ctrl", KeyCode.LeftControl },
-				{ "right alt", KeyCode.RightAlt }, { "left alt", KeyCode.LeftAlt },
-				{ "mouse 0", KeyCode.Mouse0 }, { "mouse 1", KeyCode.Mouse1 }, { "mouse 2", KeyCode.Mouse2 },
-			};
-			for (char c = 'a'; c <= 'z'; c++) names[c.ToString()] = KeyCode.A + (c - 'a');
-			for (char c = '0'; c <= '9'; c++) names[c.ToString()] = KeyCode.Alpha0 + (c - '0');
-			return names;
-		}
+			{ "space", KeyCode.Space }, { "q", KeyCode.Q }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow },
+			{ "right", KeyCode.RightArrow }, { "left", KeyCode.LeftArrow },
+		};
 
 		// A key string as Unity's Input.GetKey(string) takes it ("q", "up", "space").
 		static bool TryKeyString(string name, out KeyCode key)
@@ -68,19 +37,13 @@ namespace UnityEngine
 			return keyNames.TryGetValue(name ?? string.Empty, out key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) return buttons[key - KeyCode.Mouse0];
-			return keys.Contains(key);
-		}
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
 		public static bool GetKey(string name)
 		{
 			if (!TryKeyString(name, out KeyCode key)) throw new ArgumentException("Input Key named: " + name + " is unknown");
 			return GetKey(key);
 		}
-
-		public static bool GetMouseButton(int button) { return button >= 0 && button < buttons.Length && buttons[button]; }
 
 		public static Vector3 mousePosition { get { return mouse; } }
 
@@ -91,37 +54,28 @@ namespace UnityEngine
 		{
 			if (!TryKeyCodeName(key, out KeyCode code) && !TryKeyString(key, out code) && !TryKeyString(key?.ToLowerInvariant(), out code))
 				throw new ArgumentException("Unknown key: " + key);
-			if (code >= KeyCode.Mouse0 && code <= KeyCode.Mouse2) { SetMouseButton(code - KeyCode.Mouse0, down); return; }
 			if (down) keys.Add(code); else keys.Remove(code);
 		}
 
 		static bool TryKeyCodeName(string key, out KeyCode code)
 		{
-			code = KeyCode.None;
+			code = default;
 			if (string.IsNullOrEmpty(key) || char.IsDigit(key[0]) || key[0] == '-') return false;
 			return Enum.TryParse(key, true, out code) && Enum.IsDefined(typeof(KeyCode), code) && (key.Length > 1 || char.IsUpper(key[0]));
 		}
 
 		public static void SetMousePosition(Vector3 position) { mouse = position; }
 
-		public static void SetMouseButton(int button, bool down)
-		{
-			if (button < 0 || button >= buttons.Length) throw new ArgumentOutOfRangeException(nameof(button));
-			buttons[button] = down;
-		}
-
 		internal static void Clear()
 		{
 			keys.Clear();
-			Array.Clear(buttons, 0, buttons.Length);
 			mouse = Vector3.zero;
 		}
 	}
 
-	// Frame time, advanced only by Engine.Step (deterministic; realtimeSinceStartup == time).
+	// Frame time, advanced only by Engine.Step (deterministic: realtimeSinceStartup is the frame time).
 	public static class Time
 	{
-		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get { return Engine.deltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.time; } }
 		public static int captureFramerate { get; set; }   // kept, not used: frames are as long as the host steps them

@@ -26,8 +26,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(parent, _parent)) return;
@@ -58,8 +56,6 @@ namespace UnityEngine
 
 		public int childCount { get { return _children.Count; } }
 
-		public Transform GetChild(int index) { return _children[index]; }
-
 		// A relative path of child names ("Buttons/Cursor"); inactive children count; null when missing.
 		public Transform Find(string n)
 		{
@@ -67,15 +63,10 @@ namespace UnityEngine
 			Transform t = this;
 			foreach (string part in n.Split('/'))
 			{
-				if (part.Length == 0) continue;
-				if (part == "..") { t = t._parent; }
-				else
-				{
-					Transform next = null;
-					foreach (Transform child in t._children)
-						if (child._gameObject._name == part) { next = child; break; }
-					t = next;
-				}
+				Transform next = null;
+				foreach (Transform child in t._children)
+					if (child._gameObject._name == part) { next = child; break; }
+				t = next;
 				if (t is null) return null;
 			}
 			return t;

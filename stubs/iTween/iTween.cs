@@ -140,7 +140,7 @@ public class iTween : MonoBehaviour
 			else v[i] = p >= 1f ? end[i] : start[i] + (end[i] - start[i]) * e;
 		}
 		var value = new Vector3(v[0], v[1], v[2]);
-		if (kind == Kind.Move || kind == Kind.Shake) { if (islocal) transform.localPosition = value; else transform.position = value; }
+		if (kind == Kind.Move || kind == Kind.Shake) transform.position = value;
 		else if (kind == Kind.Scale) transform.localScale = value;
 		else if (islocal) transform.localEulerAngles = value;
 		else transform.eulerAngles = value;
@@ -148,7 +148,7 @@ public class iTween : MonoBehaviour
 
 	Vector3 Current()
 	{
-		if (kind == Kind.Move || kind == Kind.Shake) return islocal ? transform.localPosition : transform.position;
+		if (kind == Kind.Move || kind == Kind.Shake) return transform.position;
 		if (kind == Kind.Scale) return transform.localScale;
 		return islocal ? transform.localEulerAngles : transform.eulerAngles;
 	}
