@@ -180,14 +180,14 @@ namespace Example
 				part.tag = "DungeonPart";
 				Pos(part, 4 * x, 0, 4 * z);
 				Quad(part, "Floor", Floor).transform.eulerAngles = new Vector3(90, 0, 0);
-				foreach (var w in new[] { "N|0|1", "E|1|0", "S|0|-1", "W|-1|0" })
+				foreach (var w in new[] { "N|0|1|0", "E|1|0|90", "S|0|-1|180", "W|-1|0|270" })
 				{
 					var s = w.Split('|');
 					int dx = int.Parse(s[1]), dz = int.Parse(s[2]);
 					if (has(x + dx, z + dz)) continue;
 					var wall = Quad(part, "Wall_" + s[0], Wall);
 					Pos(wall, 2 * dx, 2, 2 * dz);
-					wall.transform.eulerAngles = new Vector3(0, dx != 0 ? 90 : 0, 0);
+					wall.transform.eulerAngles = new Vector3(0, int.Parse(s[3]), 0);	// the quad's face looks into the part
 				}
 			}
 

@@ -169,6 +169,21 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void CharacterCameraTimedMovesAddToOrReplaceItsPosition()
+	{
+		var camera = Battle<CharacterCamera>("Character_Camera");
+		camera.gameObject.SetActive(true);	// 石化演出と同じく、表示してから動かす
+		camera.setPosition(1, 1, 1);
+		camera.setAddPosition(1, 0, 0, 0.1f);
+		Run("wait 0.2");
+		Assert.Equal(new Vector3(2, 1, 1), camera.transform.position);
+		camera.setPosition(0, 3, 0, 0.1f);
+		Run("wait 0.2");
+		camera.setAddPosition(1, 0, 0);
+		Assert.Equal(new Vector3(1, 3, 0), camera.transform.position);
+	}
+
+	[Fact]
 	public void StonesFollowLifeLostAndLifeZeroBreaksTheBody()
 	{
 		Common.setCharacterID(2);

@@ -51,6 +51,11 @@ public class DungeonTests : GameTest
 		for (int d = 1; d <= 5; d++) Assert.Equal(d == 4, On(Parts + d));
 		Assert.Equal(new Color(1, 0.8f, 0.7f, 1), Go(Parts + "4/1/Wall_S").GetComponent<Renderer>().sharedMaterial.color);
 		Assert.Equal(new Color(1, 0.8f, 0.7f, 1), Go(Parts + "4/1/Floor").GetComponent<Renderer>().sharedMaterial.color);
+		foreach (Transform wall in Go(Parts + "4/1").transform)	// 四角形の表 (-Z) は部品の内側を向く
+		{
+			double y = wall.eulerAngles.y * System.Math.PI / 180;
+			if (wall.name.StartsWith("Wall_")) Assert.True(-wall.localPosition.x * System.Math.Sin(y) - wall.localPosition.z * System.Math.Cos(y) < 0, wall.name);
+		}
 		foreach (string ui in Screen) Assert.False(On("Canvas/" + ui));
 
 		Run("wait 3.5");

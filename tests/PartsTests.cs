@@ -125,9 +125,8 @@ public class PartsTests : GameTest
 		Assert.True(Go("Main").GetComponent<SceneSearch>() && bgm && !bgm.isPlaying);
 		Run("scene SceneMain");
 		Assert.Same(bgm, Common.bgm);
-		var sources = Engine.AllObjects.Where(g => g.name == "Bgm").Select(g => g.GetComponent<AudioSource>()).ToList();
-		Assert.Equal(2, sources.Count);
-		Assert.Equal(new[] { bgm }, sources.Where(s => s.isPlaying));
+		var sources = Engine.AllObjects.Where(g => g.name == "Bgm").Select(g => g.GetComponent<AudioSource>());
+		Assert.Equal(new[] { bgm }, sources);	// 後から来た Bgm は消える
 	}
 
 	[Fact]
@@ -233,5 +232,24 @@ public class PartsTests : GameTest
 		Run("wait 0.3");
 		Assert.Equal("はじめまして", Get<Text>("W/Text").text);
 		Assert.True(Get<Text>("Other").text == "" && n[0] == 1 && Get<Image>("W/Window").color.a == 0.9f);
+	}
+
+	[Fact]
+	public void SerifWindowWithoutANameSwaysItsSpeakerThenHides()
+	{
+		Run("new V/Characters/Character_1 Image", "new V/Characters/Character_2 Image", "new V/Window Image", "new V/Text Text",
+			"new V SerifWindow SerifWindow_Search", "wait 0.05");
+		Get<SerifWindow_Search>("V").setTextAnimation("はい", 2, "sway", null);
+		float[] x = new float[2];
+		for (int i = 0; i < 60; i++)
+		{
+			Engine.Step();
+			for (int c = 0; c < 2; c++) x[c] = System.Math.Max(x[c], System.Math.Abs(Go("V/Characters/Character_" + (c + 1)).transform.position.x));
+		}
+		Assert.True(x[0] == 0 && x[1] > 0);	// 揺れるのは発言者 2 だけ
+		Assert.Equal("はい", Get<Text>("V/Text").text);
+		Get<SerifWindow_Search>("V").setWindowVisibleAnimation(false, null);
+		Run("wait 0.5");
+		Assert.True(Get<Text>("V/Text").text == "" && Get<Image>("V/Window").color.a == 0);
 	}
 }

@@ -234,6 +234,9 @@ public class WidgetTests : GameTest
 		Assert.Equal(new[] { 1, 1 }, n[0..2]);
 		Assert.Equal(0, image.color.a);
 		Assert.False(image.raycastTarget);
+		film.stoneFlashEffect();	// 前のフェードのコールバックはもう呼ばない
+		Run("wait 0.55");
+		Assert.Equal(new[] { 1, 1 }, n[0..2]);
 
 		film.imageSlideMove(Count(n, 2), Count(n, 3));
 		Run("wait 0.2");
@@ -311,6 +314,10 @@ public class WidgetTests : GameTest
 		simple.stopFunc();
 		Run("wait 1");
 		Assert.Equal(0, n[1]);
+		simple.setFunc(Count(n, 0), 0.3f);	// 待っている間に登録し直すと、新しいほうだけを呼ぶ
+		simple.setFunc(Count(n, 1), 0.5f);
+		Run("wait 1");
+		Assert.Equal(new[] { 1, 1 }, n[0..2]);
 
 		Run("new R Action_Roop");
 		var roop = Get<Action_Roop>("R");

@@ -148,6 +148,7 @@ public class EffectFilm : MonoBehaviour
 		color.a = alpha;
 		this._image.color = color;
 		
+		this._completeFunc = null;
 		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 1, "to", 0, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"}));
 	}
 

@@ -15,6 +15,10 @@ public class Bgm : MonoBehaviour
 			Common.bgm = GetComponent(typeof(AudioSource)) as AudioSource;
 			DontDestroyOnLoad(this);
 		}
+		else
+		{
+			Destroy(gameObject);
+		}
 	}
 	
 	public virtual void Main()

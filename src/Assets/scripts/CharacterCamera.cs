@@ -77,14 +77,14 @@ public class CharacterCamera : MonoBehaviour
 	
 	public virtual void setAddPosition(float x, float y, float z, float time)
 	{
-		iTween.MoveTo(gameObject, iTween.Hash("x", x, "y", y, "z", z, "time", 0, "delay", time, "oncomplete", "addPositionComp"));
+		iTween.MoveTo(gameObject, iTween.Hash("x", _position.x + x, "y", _position.y + y, "z", _position.z + z, "time", 0, "delay", time, "oncomplete", "addPositionComp"));
 	}
 	
 	protected virtual void addPositionComp()
 	{
-		_position.x = _position.x + transform.position.x;
-		_position.y = _position.y + transform.position.y;
-		_position.z = _position.z + transform.position.z;
+		_position.x = transform.position.x;
+		_position.y = transform.position.y;
+		_position.z = transform.position.z;
 	}
 	
 	public virtual void setMove(float x, float y, float z, float time, string easeType, Boo.Lang.ICallable func)

@@ -71,7 +71,7 @@ public class SerifWindow : MonoBehaviour
 
 		public void Invoke()
 		{
-			window.setCharacterAnimation(state.characterIndex, state.effectName, null);
+			window.setCharacterAnimation(state.id, state.effectName, null);
 			if (state.id > 0 && (bool)window._characterSubs[state.characterIndex] && (bool)window._characterSubs[state.characterIndex].sprite)
 			{
 				window._characterSubs[state.characterIndex].enabled = true;
@@ -171,7 +171,10 @@ public class SerifWindow : MonoBehaviour
 			float a;
 			color.a = (a = num);
 			_windowImage.color = color;
-			base.transform.Find("Name").gameObject.SetActive(value: true);
+			if ((bool)base.transform.Find("Name"))
+			{
+				base.transform.Find("Name").gameObject.SetActive(value: true);
+			}
 			if ((bool)_skipButton)
 			{
 				_skipButton.SetActive(value: true);
@@ -191,7 +194,10 @@ public class SerifWindow : MonoBehaviour
 			_windowImage.color = color2;
 			setCharactersAlpha(0f);
 			setNextIconEnabled(false);
-			base.transform.Find("Name").gameObject.SetActive(value: false);
+			if ((bool)base.transform.Find("Name"))
+			{
+				base.transform.Find("Name").gameObject.SetActive(value: false);
+			}
 			if ((bool)_skipButton)
 			{
 				_skipButton.SetActive(value: false);
@@ -363,10 +369,16 @@ public class SerifWindow : MonoBehaviour
 		{
 			_textStr = _text.text;
 			_text.text = string.Empty;
-			_textName = _nameText.text;
-			_nameText.text = string.Empty;
+			if ((bool)base.transform.Find("Name"))
+			{
+				_textName = _nameText.text;
+				_nameText.text = string.Empty;
+			}
 			setNextIconEnabled(false);
-			base.transform.Find("Name").gameObject.SetActive(value: false);
+			if ((bool)base.transform.Find("Name"))
+			{
+				base.transform.Find("Name").gameObject.SetActive(value: false);
+			}
 			if ((bool)_skipButton)
 			{
 				_skipButton.SetActive(value: false);
@@ -418,7 +430,10 @@ public class SerifWindow : MonoBehaviour
 		}
 		if (_visibleFlag == flag && (double)a == 1.0)
 		{
-			base.transform.Find("Name").gameObject.SetActive(value: true);
+			if ((bool)base.transform.Find("Name"))
+			{
+				base.transform.Find("Name").gameObject.SetActive(value: true);
+			}
 			if ((bool)_skipButton)
 			{
 				_skipButton.SetActive(value: true);
@@ -554,7 +569,7 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterAnimation(int id, string animationName, ICallable func)
 	{
 		_tmpFunc = func;
-		if (id <= 0)
+		if (id <= 0 || !(bool)base.transform.Find("Characters/Character_" + id))
 		{
 			tmpCompleteFunc();
 			return;

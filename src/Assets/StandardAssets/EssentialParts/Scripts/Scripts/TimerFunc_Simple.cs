@@ -16,6 +16,7 @@ public class TimerFunc_Simple : MonoBehaviour
     public virtual void setFunc(ICallable func, float time)
     {
         TimerFunc_Simple self_ = this;
+        stopFunc();
         _coroutines = StartCoroutine(self_.onFunc(time, func));
     }
 
