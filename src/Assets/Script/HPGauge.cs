@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class HPGauge : MonoBehaviour
@@ -51,7 +50,7 @@ public class HPGauge : MonoBehaviour
 				}
 			}
 
-			float n = UnityBuiltins.parseFloat(this._num) / UnityBuiltins.parseFloat(this._max);
+			float n = (float)this._num / this._max;
 			UnityEngine.Vector3 localScale = this._gauge.transform.localScale;
 			localScale.x = n;
 			this._gauge.transform.localScale = localScale;
@@ -88,7 +87,7 @@ public class HPGauge : MonoBehaviour
 		}
 		else
 		{
-			float n = UnityBuiltins.parseFloat(num) / UnityBuiltins.parseFloat(max);
+			float n = (float)num / max;
 			UnityEngine.Vector3 localScale1 = this._gauge.transform.localScale;
 			localScale1.x = n;
 			this._gauge.transform.localScale = localScale1;

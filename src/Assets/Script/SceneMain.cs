@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityScript.Lang;
 using UnityEngine.SceneManagement;
 using Boo.Lang;
 

@@ -1,7 +1,5 @@
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class SerifWindow : MonoBehaviour
@@ -72,7 +70,7 @@ public class SerifWindow : MonoBehaviour
 		public void Invoke()
 		{
 			window.setCharacterAnimation(state.id, state.effectName, null);
-			if (state.id > 0 && (bool)window._characterSubs[state.characterIndex] && (bool)window._characterSubs[state.characterIndex].sprite)
+			if (state.id > 0 && window._characterSubs[state.characterIndex] && window._characterSubs[state.characterIndex].sprite)
 			{
 				window._characterSubs[state.characterIndex].enabled = true;
 			}
@@ -88,26 +86,23 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		Transform transform = base.transform.Find("Characters");
+		Transform characters = base.transform.Find("Characters");
 		_characters = new UnityEngine.UI.Image[4];
 		_characterSubs = new UnityEngine.UI.Image[4];
 		int num = 0;
-		int length = Extensions.get_length(_characters);
+		int length = _characters.Length;
 		while (num < length)
 		{
-			Transform val = ((!(transform != null)) ? null : transform.Find("Character_" + (num + 1)));
-			Transform transform2 = val;
-			if (transform2 != null)
+			Transform character = (characters != null) ? characters.Find("Character_" + (num + 1)) : null;
+			if (character != null)
 			{
-				_characters[num] = (UnityEngine.UI.Image)transform2.GetComponent(typeof(UnityEngine.UI.Image));
-				int num2 = 0;
+				_characters[num] = (UnityEngine.UI.Image)character.GetComponent(typeof(UnityEngine.UI.Image));
 				UnityEngine.Color color = _characters[num].color;
-				float a;
-				color.a = (a = num2);
+				color.a = 0;
 				_characters[num].color = color;
-				if ((bool)transform2.Find("Sub"))
+				if (character.Find("Sub"))
 				{
-					_characterSubs[num] = (UnityEngine.UI.Image)transform2.Find("Sub").GetComponent(typeof(UnityEngine.UI.Image));
+					_characterSubs[num] = (UnityEngine.UI.Image)character.Find("Sub").GetComponent(typeof(UnityEngine.UI.Image));
 					_characterSubs[num].sprite = null;
 					_characterSubs[num].enabled = false;
 				}
@@ -116,17 +111,17 @@ public class SerifWindow : MonoBehaviour
 		}
 		_windowImage = base.transform.Find("Window").gameObject.GetComponent<UnityEngine.UI.Image>();
 		_text = base.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>();
-		if ((bool)base.transform.Find("Name"))
+		if (base.transform.Find("Name"))
 		{
 			_nameText = base.transform.Find("Name").gameObject.GetComponent<UnityEngine.UI.Text>();
 		}
-		if ((bool)base.transform.Find("NextIcon"))
+		if (base.transform.Find("NextIcon"))
 		{
 			_nextIconImage = base.transform.Find("NextIcon").gameObject.GetComponent<UnityEngine.UI.Image>();
 			_nextIconImageY = _nextIconImage.transform.localPosition.y;
 			setNextIconEnabled(false);
 		}
-		if ((bool)base.transform.Find("SkipButton"))
+		if (base.transform.Find("SkipButton"))
 		{
 			_skipButton = base.transform.Find("SkipButton").gameObject;
 		}
@@ -136,7 +131,7 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void tmpCompleteFunc()
 	{
-		if (!RuntimeServices.EqualityOperator(_tmpFunc, null))
+		if (_tmpFunc != null)
 		{
 			_tmpFunc.Call(new object[0]);
 		}
@@ -156,28 +151,23 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void setVisible(bool flag)
 	{
-		bool flag2 = true;
 		iTween.Stop(base.gameObject);
-		float num;
-		UnityEngine.Color color;
-		if (flag == flag2)
+		if (flag)
 		{
 			if (_textStr != string.Empty)
 			{
 				_text.text = _textStr;
 			}
-			num = 0.9f;
-			color = _windowImage.color;
-			float a;
-			color.a = (a = num);
+			UnityEngine.Color color = _windowImage.color;
+			color.a = 0.9f;
 			_windowImage.color = color;
-			if ((bool)base.transform.Find("Name"))
+			if (base.transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(value: true);
+				base.transform.Find("Name").gameObject.SetActive(true);
 			}
-			if ((bool)_skipButton)
+			if (_skipButton)
 			{
-				_skipButton.SetActive(value: true);
+				_skipButton.SetActive(true);
 			}
 		}
 		else
@@ -187,20 +177,18 @@ public class SerifWindow : MonoBehaviour
 				_textStr = _text.text;
 				_text.text = string.Empty;
 			}
-			int num2 = 0;
-			UnityEngine.Color color2 = _windowImage.color;
-			float a2;
-			color2.a = (a2 = num2);
-			_windowImage.color = color2;
+			UnityEngine.Color color = _windowImage.color;
+			color.a = 0;
+			_windowImage.color = color;
 			setCharactersAlpha(0f);
 			setNextIconEnabled(false);
-			if ((bool)base.transform.Find("Name"))
+			if (base.transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(value: false);
+				base.transform.Find("Name").gameObject.SetActive(false);
 			}
-			if ((bool)_skipButton)
+			if (_skipButton)
 			{
-				_skipButton.SetActive(value: false);
+				_skipButton.SetActive(false);
 			}
 		}
 		_visibleFlag = flag;
@@ -213,21 +201,15 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void setTextColor(int r, int g, int b)
 	{
-		int num = r;
 		UnityEngine.Color color = _text.color;
-		float r2;
-		color.r = (r2 = num);
+		color.r = r;
 		_text.color = color;
-		int num2 = g;
-		UnityEngine.Color color2 = _text.color;
-		float g2;
-		color2.g = (g2 = num2);
-		_text.color = color2;
-		int num3 = b;
-		UnityEngine.Color color3 = _text.color;
-		float b2;
-		color3.b = (b2 = num3);
-		_text.color = color3;
+		color = _text.color;
+		color.g = g;
+		_text.color = color;
+		color = _text.color;
+		color.b = b;
+		_text.color = color;
 	}
 
 	public virtual void setName(string str)
@@ -240,7 +222,7 @@ public class SerifWindow : MonoBehaviour
 	{
 		_text.text = str;
 		_textStr = _text.text;
-		setVisible(flag: true);
+		setVisible(true);
 	}
 
 	public virtual void setTextAnimation(string str, int id, string effectName, ICallable func)
@@ -254,11 +236,11 @@ public class SerifWindow : MonoBehaviour
 		_text.text = string.Empty;
 		_textStr = str;
 		_textAnimationCount = 0;
-		_textAnimationLength = Extensions.get_length(str);
+		_textAnimationLength = str.Length;
 		_textAnimationCompleteFunc = func;
 		_textAnimationFlag = true;
 		state.characterIndex = state.id - 1;
-		setWindowVisibleAnimation(flag: true, null);
+		setWindowVisibleAnimation(true, null);
 		setCharacterVisibleAnimation(state.characterIndex, new CallableAction(new CharacterShownCallback(state, this).Invoke));
 	}
 
@@ -269,9 +251,7 @@ public class SerifWindow : MonoBehaviour
 
 	protected virtual void _textAnimation()
 	{
-		bool flag = true;
-		SerifWindow serifWindow = this;
-		if (_textAnimationFlag == flag)
+		if (_textAnimationFlag)
 		{
 			_textAnimationCount++;
 			_text.text = _textStr.Substring(0, _textAnimationCount);
@@ -282,8 +262,8 @@ public class SerifWindow : MonoBehaviour
 			textAnimation();
 			return;
 		}
-		serifWindow.nextIconAnimation();
-		if (!RuntimeServices.EqualityOperator(_textAnimationCompleteFunc, null))
+		nextIconAnimation();
+		if (_textAnimationCompleteFunc != null)
 		{
 			_textAnimationCompleteFunc.Call(new object[0]);
 		}
@@ -291,11 +271,10 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void endTextAnimation()
 	{
-		SerifWindow serifWindow = this;
 		iTween.Stop(base.gameObject);
 		_textAnimationFlag = false;
 		_text.text = _textStr;
-		int length = Extensions.get_length(_characters);
+		int length = _characters.Length;
 		for (int i = 0; i < length; i++)
 		{
 			if (!_characters[i])
@@ -304,15 +283,13 @@ public class SerifWindow : MonoBehaviour
 			}
 			if (!(_characters[i].color.a >= 1f) && !(_characters[i].color.a <= 0f))
 			{
-				int num = 1;
 				UnityEngine.Color color = _characters[i].color;
-				float a;
-				color.a = (a = num);
+				color.a = 1;
 				_characters[i].color = color;
 			}
 		}
-		serifWindow.nextIconAnimation();
-		if (!RuntimeServices.EqualityOperator(_textAnimationCompleteFunc, null))
+		nextIconAnimation();
+		if (_textAnimationCompleteFunc != null)
 		{
 			_textAnimationCompleteFunc.Call(new object[0]);
 		}
@@ -328,7 +305,7 @@ public class SerifWindow : MonoBehaviour
 
 	private void nextIconAnimation()
 	{
-		setNextIconEnabled(flag: true);
+		setNextIconEnabled(true);
 		if (_nextIconImage != null)
 		{
 			iTween.MoveTo(base.gameObject, iTween.Hash("time", 0, "delay", 0.5f, "oncomplete", "_nextIconAnimation"));
@@ -337,77 +314,69 @@ public class SerifWindow : MonoBehaviour
 
 	protected virtual void _nextIconAnimation()
 	{
-		SerifWindow serifWindow = this;
 		if (_textAnimationFlag)
 		{
 			return;
 		}
-		if (_nextIconImage.transform.localPosition.y == _nextIconImageY)
+		Vector3 localPosition = _nextIconImage.transform.localPosition;
+		if (localPosition.y == _nextIconImageY)
 		{
-			float y;
-			float num = (y = _nextIconImageY + 5f);
-			Vector3 localPosition = _nextIconImage.transform.localPosition;
-			localPosition.y = y;
-			_nextIconImage.transform.localPosition = localPosition;
+			localPosition.y = _nextIconImageY + 5f;
 		}
 		else
 		{
-			float y2;
-			float num2 = (y2 = _nextIconImageY);
-			Vector3 localPosition2 = _nextIconImage.transform.localPosition;
-			localPosition2.y = y2;
-			_nextIconImage.transform.localPosition = localPosition2;
+			localPosition.y = _nextIconImageY;
 		}
-		serifWindow.nextIconAnimation();
+		_nextIconImage.transform.localPosition = localPosition;
+		nextIconAnimation();
 	}
 
 	public virtual void setWindowVisibleAnimation(bool flag, ICallable func)
 	{
-		bool flag2 = true;
 		_tmpFunc = func;
 		if (!flag && _textStr != string.Empty)
 		{
 			_textStr = _text.text;
 			_text.text = string.Empty;
-			if ((bool)base.transform.Find("Name"))
+			if (base.transform.Find("Name"))
 			{
 				_textName = _nameText.text;
 				_nameText.text = string.Empty;
 			}
 			setNextIconEnabled(false);
-			if ((bool)base.transform.Find("Name"))
+			if (base.transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(value: false);
+				base.transform.Find("Name").gameObject.SetActive(false);
 			}
-			if ((bool)_skipButton)
+			if (_skipButton)
 			{
-				_skipButton.SetActive(value: false);
+				_skipButton.SetActive(false);
 			}
 		}
 		if (_visibleFlag != flag)
 		{
 			float from = 0f;
-			float num = 0f;
-			if (flag == flag2)
+			float to = 0f;
+			if (flag)
 			{
 				from = 0f;
-				num = 1f;
+				to = 1f;
 			}
 			else
 			{
 				from = 1f;
-				num = 0f;
-				int length = Extensions.get_length(_characterSubs);
+				to = 0f;
+				int length = _characterSubs.Length;
 				for (int i = 0; i < length; i++)
 				{
-					if ((bool)_characterSubs[i] && (bool)_characterSubs[i].sprite)
+					if (_characterSubs[i] && _characterSubs[i].sprite)
 					{
 						_characterSubs[i].enabled = false;
 					}
 				}
 			}
 			iTween.Stop(base.gameObject);
-			iTween.ValueTo(base.gameObject, iTween.Hash("from", from, "to", num, "time", 0.4f, "onupdate", "setWindowAlpha", "oncomplete", "tmpCompleteFunc"));
+			iTween.ValueTo(base.gameObject, iTween.Hash("from", from, "to", to, "time", 0.4f, "onupdate", "setWindowAlpha", "oncomplete", "tmpCompleteFunc"));
 		}
 		else
 		{
@@ -418,25 +387,22 @@ public class SerifWindow : MonoBehaviour
 
 	protected virtual void setWindowAlpha(float a)
 	{
-		bool flag = true;
-		float num = a;
 		UnityEngine.Color color = _windowImage.color;
-		float a2;
-		color.a = (a2 = num);
+		color.a = a;
 		_windowImage.color = color;
 		if (!_visibleFlag)
 		{
 			setCharactersAlpha(a);
 		}
-		if (_visibleFlag == flag && (double)a == 1.0)
+		if (_visibleFlag && a == 1f)
 		{
-			if ((bool)base.transform.Find("Name"))
+			if (base.transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(value: true);
+				base.transform.Find("Name").gameObject.SetActive(true);
 			}
-			if ((bool)_skipButton)
+			if (_skipButton)
 			{
-				_skipButton.SetActive(value: true);
+				_skipButton.SetActive(true);
 			}
 		}
 	}
@@ -445,7 +411,7 @@ public class SerifWindow : MonoBehaviour
 	{
 		if (id != -1)
 		{
-			int length = Extensions.get_length(_characters);
+			int length = _characters.Length;
 			for (int i = 0; i < length; i++)
 			{
 				if (id == i)
@@ -463,12 +429,12 @@ public class SerifWindow : MonoBehaviour
 				_tmpFunc = func;
 				iTween.ValueTo(base.gameObject, iTween.Hash("from", 0, "to", 1, "time", 0.4f, "onupdate", "setCharacterAlpha", "oncomplete", "tmpCompleteFunc"));
 			}
-			else if (!RuntimeServices.EqualityOperator(func, null))
+			else if (func != null)
 			{
 				func.Call(new object[0]);
 			}
 		}
-		else if (!RuntimeServices.EqualityOperator(func, null))
+		else if (func != null)
 		{
 			func.Call(new object[0]);
 		}
@@ -476,10 +442,8 @@ public class SerifWindow : MonoBehaviour
 
 	protected virtual void setCharacterAlpha(float a)
 	{
-		float num = a;
 		UnityEngine.Color color = _characters[_characterSelectID].color;
-		float a2;
-		color.a = (a2 = num);
+		color.a = a;
 		_characters[_characterSelectID].color = color;
 	}
 
@@ -487,55 +451,41 @@ public class SerifWindow : MonoBehaviour
 	{
 		if (_characters[id] != null)
 		{
-			float r2 = r;
 			UnityEngine.Color color = _characters[id].color;
-			float r3;
-			color.r = (r3 = r2);
+			color.r = r;
 			_characters[id].color = color;
-			float g2 = g;
-			UnityEngine.Color color2 = _characters[id].color;
-			float g3;
-			color2.g = (g3 = g2);
-			_characters[id].color = color2;
-			float b2 = b;
-			UnityEngine.Color color3 = _characters[id].color;
-			float b3;
-			color3.b = (b3 = b2);
-			_characters[id].color = color3;
+			color = _characters[id].color;
+			color.g = g;
+			_characters[id].color = color;
+			color = _characters[id].color;
+			color.b = b;
+			_characters[id].color = color;
 			if (_characterSubs[id] != null)
 			{
-				float r4 = r;
-				UnityEngine.Color color4 = _characterSubs[id].color;
-				float r5;
-				color4.r = (r5 = r4);
-				_characterSubs[id].color = color4;
-				float g4 = g;
-				UnityEngine.Color color5 = _characterSubs[id].color;
-				float g5;
-				color5.g = (g5 = g4);
-				_characterSubs[id].color = color5;
-				float b4 = b;
-				UnityEngine.Color color6 = _characterSubs[id].color;
-				float b5;
-				color6.b = (b5 = b4);
-				_characterSubs[id].color = color6;
+				color = _characterSubs[id].color;
+				color.r = r;
+				_characterSubs[id].color = color;
+				color = _characterSubs[id].color;
+				color.g = g;
+				_characterSubs[id].color = color;
+				color = _characterSubs[id].color;
+				color.b = b;
+				_characterSubs[id].color = color;
 			}
 		}
 	}
 
 	public virtual void setCharactersAlpha(float a)
 	{
-		int length = Extensions.get_length(_characters);
+		int length = _characters.Length;
 		for (int i = 0; i < length; i++)
 		{
-			if (!(_characters[i] != null) || !(_characters[i].color.a > 0f))
+			if (_characters[i] == null || !(_characters[i].color.a > 0f))
 			{
 				continue;
 			}
-			float a2 = a;
 			UnityEngine.Color color = _characters[i].color;
-			float a3;
-			color.a = (a3 = a2);
+			color.a = a;
 			_characters[i].color = color;
 		}
 	}
@@ -543,7 +493,7 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterImage(int id, string imageName, int imageNum)
 	{
 		int num = id - 1;
-		if (_characters[num] != null && Extensions.get_length(Resources.LoadAll<Sprite>(imageName)) > 0)
+		if (_characters[num] != null && Resources.LoadAll<Sprite>(imageName).Length > 0)
 		{
 			_characters[num].sprite = Resources.LoadAll<Sprite>(imageName)[imageNum];
 		}
@@ -552,9 +502,9 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterSubImage(int id, string imageName)
 	{
 		int num = id - 1;
-		if (_characterSubs[num] != null && !(imageName == string.Empty) && !(imageName == "null"))
+		if (_characterSubs[num] != null && imageName != string.Empty && imageName != "null")
 		{
-			if (Extensions.get_length(Resources.LoadAll<Sprite>(imageName)) > 0)
+			if (Resources.LoadAll<Sprite>(imageName).Length > 0)
 			{
 				_characterSubs[num].sprite = Resources.LoadAll<Sprite>(imageName)[0];
 			}
@@ -569,18 +519,15 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterAnimation(int id, string animationName, ICallable func)
 	{
 		_tmpFunc = func;
-		if (id <= 0 || !(bool)base.transform.Find("Characters/Character_" + id))
+		if (id <= 0 || !base.transform.Find("Characters/Character_" + id))
 		{
 			tmpCompleteFunc();
 			return;
 		}
-		Transform transform = base.transform.Find("Characters");
-		GameObject gameObject = transform.Find("Character_" + id).gameObject;
-		float x = gameObject.transform.position.x;
-		float y = gameObject.transform.position.y;
-		Vector3 position = gameObject.transform.position;
-		Vector3 vector = new Vector3(x, y, position.z);
-		if (gameObject != null)
+		Transform characters = base.transform.Find("Characters");
+		GameObject character = characters.Find("Character_" + id).gameObject;
+		Vector3 position = character.transform.position;
+		if (character != null)
 		{
 			if (animationName == "test")
 			{
@@ -588,16 +535,16 @@ public class SerifWindow : MonoBehaviour
 			}
 			if (animationName == "sway")
 			{
-				vector.x += 15f;
-				iTween.MoveTo(gameObject, iTween.Hash("position", vector, "time", 0.1f, "easeType", "easeOutBack"));
-				vector.x -= 20f;
-				iTween.MoveTo(gameObject, iTween.Hash("position", vector, "time", 0.1f, "delay", 0.1f, "easeType", "easeOutBack"));
-				vector.x += 20f;
-				iTween.MoveTo(gameObject, iTween.Hash("position", vector, "time", 0.1f, "delay", 0.2f, "easeType", "easeOutBack"));
-				vector.x -= 20f;
-				iTween.MoveTo(gameObject, iTween.Hash("position", vector, "time", 0.1f, "delay", 0.3f, "easeType", "easeOutBack"));
-				vector.x += 10f;
-				iTween.MoveTo(gameObject, iTween.Hash("position", vector, "time", 0.1f, "delay", 0.4f, "easeType", "easeOutBack"));
+				position.x += 15f;
+				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "easeType", "easeOutBack"));
+				position.x -= 20f;
+				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.1f, "easeType", "easeOutBack"));
+				position.x += 20f;
+				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.2f, "easeType", "easeOutBack"));
+				position.x -= 20f;
+				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.3f, "easeType", "easeOutBack"));
+				position.x += 10f;
+				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.4f, "easeType", "easeOutBack"));
 				iTween.MoveTo(base.gameObject, iTween.Hash("time", 0.6f, "oncomplete", "tmpCompleteFunc"));
 			}
 		}
@@ -609,18 +556,16 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void setCharacter(int id, string name)
 	{
-		Transform transform = base.transform.Find(name);
-		if (transform != null)
+		Transform character = base.transform.Find(name);
+		if (character != null)
 		{
-			_characters[id] = (UnityEngine.UI.Image)transform.GetComponent(typeof(UnityEngine.UI.Image));
-			int num = 0;
+			_characters[id] = (UnityEngine.UI.Image)character.GetComponent(typeof(UnityEngine.UI.Image));
 			UnityEngine.Color color = _characters[id].color;
-			float a;
-			color.a = (a = num);
+			color.a = 0;
 			_characters[id].color = color;
-			if ((bool)transform.Find("Sub"))
+			if (character.Find("Sub"))
 			{
-				_characterSubs[id] = (UnityEngine.UI.Image)transform.Find("Sub").GetComponent(typeof(UnityEngine.UI.Image));
+				_characterSubs[id] = (UnityEngine.UI.Image)character.Find("Sub").GetComponent(typeof(UnityEngine.UI.Image));
 				_characterSubs[id].sprite = null;
 				_characterSubs[id].enabled = false;
 			}

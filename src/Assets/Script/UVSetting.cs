@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class UVSetting : MonoBehaviour
@@ -12,7 +11,7 @@ public class UVSetting : MonoBehaviour
 
 	public virtual void Update()
 	{
-		setTextureOffsetNums(UnityBuiltins.parseInt(offsetX), UnityBuiltins.parseInt(offsetY), (int)lengthX, (int)lengthY);
+		setTextureOffsetNums((int)offsetX, (int)offsetY, (int)lengthX, (int)lengthY);
 	}
 
 	public virtual void setMaterial(int num)

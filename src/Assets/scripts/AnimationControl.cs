@@ -25,7 +25,7 @@ public class AnimationControl : MonoBehaviour
 	
 	public virtual void endAnimation()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_func, null))
+		if (_func != null)
 		{
 			_func.Call(new object[0]);
 		}

@@ -96,7 +96,7 @@ public class Card : MonoBehaviour
 	
 	public virtual void _actionHandOut()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_startFunc, null))
+		if (_startFunc != null)
 		{
 			_startFunc.Call(new object[0]);
 			_startFunc = null;
@@ -117,7 +117,7 @@ public class Card : MonoBehaviour
 	
 	public virtual void __actionDeletet()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_startFunc, null))
+		if (_startFunc != null)
 		{
 			_startFunc.Call(new object[0]);
 			_startFunc = null;
@@ -153,7 +153,7 @@ public class Card : MonoBehaviour
 	
 	public virtual void _actionEnemyHandOut()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_startFunc, null))
+		if (_startFunc != null)
 		{
 			_startFunc.Call(new object[0]);
 			_startFunc = null;
@@ -181,7 +181,7 @@ public class Card : MonoBehaviour
 	
 	public virtual void complete()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_completeFunc, null))
+		if (_completeFunc != null)
 		{
 			_completeFunc.Call(new object[0]);
 		}

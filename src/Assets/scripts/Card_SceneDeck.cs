@@ -102,7 +102,7 @@ public class Card_SceneDeck : MonoBehaviour
 	
 	public virtual void complete()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_completeFunc, null))
+		if (_completeFunc != null)
 		{
 			_completeFunc.Call(new object[0]);
 		}

@@ -51,7 +51,7 @@ public class CharacterEfffect : MonoBehaviour
 	
 	public virtual void complete()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(_func, null))
+		if (_func != null)
 		{
 			_func.Call(new object[0]);
 		}
