@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// 課題7: SceneBattle の会話・スコア・石化演出（ホストの SceneBattle で、コールバックはテストから渡す）
+// SceneBattle の会話・スコア・石化演出（ホストの SceneBattle で、コールバックはテストから渡す）
 public class BattleTests : GameTest
 {
 	private int _called;

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// 課題3: Common のセーブデータ（DataSave を通してファイル「save」に保存）と DataSave そのもの
+// Common のセーブデータ（DataSave を通してファイル「save」に保存）と DataSave そのもの
 public class CommonTests : GameTest
 {
 	// 新しいゲームの状態：BGM・効果音はオン、どのダンジョンも未保存

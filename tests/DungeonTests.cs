@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 課題6: ダンジョン（SceneSearch）をホストのシーンで：入場、移動、マップ、イベント、退場のセーブと再入場
+// ダンジョン（SceneSearch）をホストのシーンで：入場、移動、マップ、イベント、退場のセーブと再入場
 public class DungeonTests : GameTest
 {
 	const string Parts = "DungeonParts/DungeonParts_";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 課題5: メインメニュー（SceneMain）をホストのシーンで：開始、キャラのセリフ、マップ、オプション、セーブ削除、シーン移動
+// メインメニュー（SceneMain）をホストのシーンで：開始、キャラのセリフ、マップ、オプション、セーブ削除、シーン移動
 public class MainMenuTests : GameTest
 {
 	const string Win = "Canvas/Config/MainWin/SelectButton_";

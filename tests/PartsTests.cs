@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 課題8 (6-11): UV、破片、スクリーンキャプチャ、Test/TestHit、アニメーションとBGM、ダンジョンの部品
-// 課題9: メッシュ結合（MeshCombine / DungeonPartsDelete）、Card.setAlpha / actionMove、SerifWindow_Search
+// UV、破片、スクリーンキャプチャ、Test/TestHit、アニメーションとBGM、ダンジョンの部品
+// メッシュ結合（MeshCombine / DungeonPartsDelete）、Card.setAlpha / actionMove、SerifWindow_Search
 public class PartsTests : GameTest
 {
 	static GameObject Go(string path) => Engine.FindAny(path);

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 課題8 (1-5): 図鑑のスライス画像、カード、HPゲージ、ボタンとフィルム、タイマー
+// 図鑑のスライス画像、カード、HPゲージ、ボタンとフィルム、タイマー
 public class WidgetTests : GameTest
 {
 	const string P = "Canvas/SliceImage/Images/Image_";

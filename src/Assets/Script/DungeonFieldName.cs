@@ -101,10 +101,8 @@ public class DungeonFieldName : MonoBehaviour {
 	// アルファ値だけ処理
 	//============================================================
 	protected void setAlpha(float a){
-		var __a = a;
-	
 		var colorA = _image.color;
-		colorA.a = __a;
+		colorA.a = a;
 		_image.color = colorA;
 	}
 	//============================================================

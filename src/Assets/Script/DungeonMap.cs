@@ -18,20 +18,20 @@ public class DungeonMap : MonoBehaviour
 
 	public virtual void Start ()
 	{
-		this._positionIcon = (this.transform.Find("PositionIcon") as Transform).gameObject;
-		this._mapIcons = (this.transform.Find("MapIcons") as Transform).gameObject;
+		this._positionIcon = this.transform.Find("PositionIcon").gameObject;
+		this._mapIcons = this.transform.Find("MapIcons").gameObject;
 	}
 
 
 	public virtual void initMapIcon (int characterID)
 	{
 		int[] walls = Common.getMoveDungeonStatus();
-		Transform parent = (GameObject.Find("DungeonParts_" + characterID) as GameObject).transform;
+		Transform parent = GameObject.Find("DungeonParts_" + characterID).transform;
 		for(int i = 0; i < walls.Length; i++)
 		{
 			if(walls[i] > 0)
 			{ // 表示したくない要素はスルー
-				GameObject partsObj = (parent.Find((i+1).ToString ()) as Transform).gameObject;
+				GameObject partsObj = parent.Find((i+1).ToString ()).gameObject;
 				int x = (int)(partsObj.transform.localPosition.x / 4);
 				int z = (int)(partsObj.transform.localPosition.z / 4);
 				string key = x + " " + z;

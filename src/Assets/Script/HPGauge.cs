@@ -27,8 +27,7 @@ public class HPGauge : MonoBehaviour
 	/// </summary>
 	public virtual void Update ()
 	{
-		bool flag = true;
-		if(this._animationFlag == flag)
+		if(this._animationFlag)
 		{
 			// 下げる
 			if(!this._upFlag)
@@ -75,7 +74,7 @@ public class HPGauge : MonoBehaviour
 	{
 		if(this._gauge == null)
 		{
-			this._gauge = (this.transform.Find("Gauge") as Transform).gameObject;
+			this._gauge = this.transform.Find("Gauge").gameObject;
 		}
 
 		if(num < 1)
@@ -105,7 +104,7 @@ public class HPGauge : MonoBehaviour
 	{
 		if(this._gauge == null)
 		{
-			this._gauge = (this.transform.Find("Gauge") as Transform).gameObject;
+			this._gauge = this.transform.Find("Gauge").gameObject;
 		}
 
 		// 増減処理判定

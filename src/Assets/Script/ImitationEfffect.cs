@@ -26,7 +26,7 @@ public class ImitationEfffect : MonoBehaviour
 	/// </summary>
 	public virtual void setAction ()
 	{
-		this.setAlpha(((float)0));
+		this.setAlpha(0);
 	
 
 		//とぅるるるるるっっj

@@ -19,10 +19,10 @@ public class ImitationEfffect_Dokun : MonoBehaviour
 	/// </summary>
 	public virtual void Awake ()
 	{
-		this._do = (this.transform.Find("Moji_Do") as Transform).gameObject;
-		this._ku = (this.transform.Find("Moji_Ku") as Transform).gameObject;
-		this._n = (this.transform.Find("Moji_N") as Transform).gameObject;
-		this._bikkuri = (this.transform.Find("Moji_!!") as Transform).gameObject;
+		this._do = this.transform.Find("Moji_Do").gameObject;
+		this._ku = this.transform.Find("Moji_Ku").gameObject;
+		this._n = this.transform.Find("Moji_N").gameObject;
+		this._bikkuri = this.transform.Find("Moji_!!").gameObject;
 
 		this._do.SetActive(false);
 		this._ku.SetActive(false);

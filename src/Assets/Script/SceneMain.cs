@@ -92,22 +92,21 @@ public class SceneMain : MonoBehaviour {
 	}
 
 	public virtual void buttonOptionClick() {
-		bool True = true;
 		playSe_Click();
 		
 		_config.SetActive(true);
 
-		if(Common.bgmFlag == True) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_BGM").GetComponent(typeof(ButtonSelect))).onClick();
+		if(Common.bgmFlag) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_BGM").GetComponent(typeof(ButtonSelect))).onClick();
 		else ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_BGM").GetComponent(typeof(ButtonSelect))).offClick();
-		if(Common.seFlag == True) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SE").GetComponent(typeof(ButtonSelect))).onClick();
+		if(Common.seFlag) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SE").GetComponent(typeof(ButtonSelect))).onClick();
 		else ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SE").GetComponent(typeof(ButtonSelect))).offClick();
 		
-		if(Common.getCharacterReleaseNums() >= 5) {
+		if(Common.getCharacterReleaseNums() >= Common.getCharacterLength()) {
 			
 			_config.transform.Find("MainWin/Option").gameObject.SetActive(true);
 			_config.transform.Find("MainWin/SelectButton_SpecialCardFirst").gameObject.SetActive(true);
 
-			if(Common.specialCardFirstFlag == True) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SpecialCardFirst").GetComponent(typeof(ButtonSelect))).onClick();
+			if(Common.specialCardFirstFlag) ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SpecialCardFirst").GetComponent(typeof(ButtonSelect))).onClick();
 			else ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SpecialCardFirst").GetComponent(typeof(ButtonSelect))).offClick();
 			
 		}else {
@@ -138,7 +137,6 @@ public class SceneMain : MonoBehaviour {
 	}
 	
 	public virtual void buttonOptionCloseClick() {
-		bool True = true;
 		playSe_Click();
 		
 		Common.bgmFlag = ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_BGM").GetComponent(typeof(ButtonSelect))).getOnFlag();
@@ -146,9 +144,9 @@ public class SceneMain : MonoBehaviour {
 		Common.specialCardFirstFlag = ((ButtonSelect)_config.transform.Find("MainWin/SelectButton_SpecialCardFirst").GetComponent(typeof(ButtonSelect))).getOnFlag();
 		Common.dataSave();
 
-		if(Common.bgmFlag == True) _audioMixer.SetFloat("BGMVolume", 0);
+		if(Common.bgmFlag) _audioMixer.SetFloat("BGMVolume", 0);
 		else _audioMixer.SetFloat("BGMVolume", -80);
-		if(Common.seFlag == True) _audioMixer.SetFloat("SEVolume", 0);
+		if(Common.seFlag) _audioMixer.SetFloat("SEVolume", 0);
 		else _audioMixer.SetFloat("SEVolume", -80);
 		
 		_config.SetActive(false);

@@ -27,7 +27,7 @@ public class SceneSearch : MonoBehaviour
     int _positionNumZ;
     Vector3 _position = new Vector3();
     Hash _dungeonPartPositionObjs = new Hash();
-    Hash _dungeonEventPositionFlags = new Hash();
+    Hash _dungeonEventPositionObjs = new Hash();
     bool _testPushFlag;
     bool _testPushFlag2;
     AudioSource _audioSource_Click;
@@ -119,7 +119,7 @@ public class SceneSearch : MonoBehaviour
                             }
                             eve.gameObject.SetActive (false);
                         } else {
-                            _dungeonEventPositionFlags [(eve.localPosition.x / 4) + " " + (eve.localPosition.z / 4)] = eve.gameObject;
+                            _dungeonEventPositionObjs [(eve.localPosition.x / 4) + " " + (eve.localPosition.z / 4)] = eve.gameObject;
                         }
                     }
                 }
@@ -488,10 +488,10 @@ public class SceneSearch : MonoBehaviour
 
     public virtual DungeonEvent getEvent(int x, int z)
     {
-        if(_dungeonEventPositionFlags[x + " " + z]!=null)
+        if(_dungeonEventPositionObjs[x + " " + z]!=null)
         {
-            DungeonEvent eve=(DungeonEvent)((GameObject)_dungeonEventPositionFlags[x + " " + z]).GetComponent(typeof(DungeonEvent));
-            if(eve.getType()!="Warp")_dungeonEventPositionFlags[x + " " + z]=null;
+            DungeonEvent eve=(DungeonEvent)((GameObject)_dungeonEventPositionObjs[x + " " + z]).GetComponent(typeof(DungeonEvent));
+            if(eve.getType()!="Warp")_dungeonEventPositionObjs[x + " " + z]=null;
             return eve;
         }
         else return null;

@@ -6,7 +6,7 @@ public class UVSetting : MonoBehaviour
 {
 	public virtual void Start()
 	{
-		_material = ((Component)this).GetComponent<Renderer>().material;
+		_material = GetComponent<Renderer>().material;
 	}
 
 	public virtual void Update()
@@ -18,27 +18,27 @@ public class UVSetting : MonoBehaviour
 	{
 		if (((materials != null) ? materials.Length : 0) > 0 && num >= 0 && num < ((materials != null) ? materials.Length : 0))
 		{
-			((Component)this).GetComponent<Renderer>().material = materials[num];
-			_material = ((Component)this).GetComponent<Renderer>().material;
-			_saveOffsetX = -1;
+			GetComponent<Renderer>().material = materials[num];
+			_material = GetComponent<Renderer>().material;
+			_saveLengthX = -1;
 		}
 	}
 
 	public virtual void setTextureOffsetNums(int x, int y, int lengthX, int lengthY)
 	{
-		if (_saveOffsetX != lengthX || _saveOffsetY != lengthY)
+		if (_saveLengthX != lengthX || _saveLengthY != lengthY)
 		{
-			_saveOffsetX = lengthX;
-			_saveOffsetY = lengthY;
-			_saveLengthX = -1;
+			_saveLengthX = lengthX;
+			_saveLengthY = lengthY;
+			_saveOffsetX = -1;
 			_scale.x = 1.0f / (float)lengthX;
 			_scale.y = 1.0f / (float)lengthY;
 			_material.SetTextureScale("_MainTex", _scale);
 		}
-		if (_saveLengthX != x || _saveLengthY != y)
+		if (_saveOffsetX != x || _saveOffsetY != y)
 		{
-			_saveLengthX = x;
-			_saveLengthY = y;
+			_saveOffsetX = x;
+			_saveOffsetY = y;
 			_offset.x = _scale.x * (float)x;
 			_offset.y = _scale.y * (float)y;
 			_offset.y = 1.0f - _offset.y - _scale.y;
@@ -56,13 +56,13 @@ public class UVSetting : MonoBehaviour
 
 	public Material[] materials;
 
-	private int _saveOffsetX;
-
-	private int _saveOffsetY;
-
 	private int _saveLengthX;
 
 	private int _saveLengthY;
+
+	private int _saveOffsetX;
+
+	private int _saveOffsetY;
 
 	private Vector2 _offset;
 
@@ -74,10 +74,10 @@ public class UVSetting : MonoBehaviour
 	{
 		lengthX = 1f;
 		lengthY = 1f;
-		_saveOffsetX = -1;
-		_saveOffsetY = -1;
 		_saveLengthX = -1;
 		_saveLengthY = -1;
+		_saveOffsetX = -1;
+		_saveOffsetY = -1;
 		_offset = default(Vector2);
 		_scale = default(Vector2);
 	}

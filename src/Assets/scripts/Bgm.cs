@@ -10,7 +10,7 @@ public class Bgm : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		if (!(bool)(Common.bgm))
+		if (!Common.bgm)
 		{
 			Common.bgm = GetComponent(typeof(AudioSource)) as AudioSource;
 			DontDestroyOnLoad(this);

@@ -28,7 +28,7 @@ public class ButtonSelect : MonoBehaviour
 	
 	public virtual void onClick()
 	{
-		if ((bool)(_audioSource) && _on.color.a == 0)
+		if (_audioSource && _on.color.a == 0)
 		{
 			_audioSource.Play();
 		}
@@ -46,7 +46,7 @@ public class ButtonSelect : MonoBehaviour
 	
 	public virtual void offClick()
 	{
-		if ((bool)(_audioSource) && _off.color.a == 0)
+		if (_audioSource && _off.color.a == 0)
 		{
 			_audioSource.Play();
 		}
@@ -64,7 +64,7 @@ public class ButtonSelect : MonoBehaviour
 	
 	public virtual bool getOnFlag()
 	{
-		return _on.color.a != 1 ? false : true;
+		return _on.color.a == 1;
 	}
 	
 	public virtual void Main()

@@ -19,7 +19,7 @@ public class ButtonSetting_OnMouse : MonoBehaviour
 	{
 		_on = transform.Find("On").gameObject;
 		_on.SetActive(false);
-		if ((bool)((Image)GetComponent(typeof(Image))))
+		if (GetComponent(typeof(Image)))
 		{
 			_imageOff = (GetComponent(typeof(Image)) as Image);
 			_alpha = _imageOff.color.a;
@@ -29,7 +29,7 @@ public class ButtonSetting_OnMouse : MonoBehaviour
 	public virtual void mouseEnter()
 	{
 		_on.SetActive(true);
-		if ((bool)(_imageOff))
+		if (_imageOff)
 		{
 			Color color = _imageOff.color;
 			color.a = 0f;
@@ -40,7 +40,7 @@ public class ButtonSetting_OnMouse : MonoBehaviour
 	public virtual void mouseExit()
 	{
 		_on.SetActive(false);
-		if ((bool)(_imageOff))
+		if (_imageOff)
 		{
 			Color color = _imageOff.color;
 			color.a = _alpha;

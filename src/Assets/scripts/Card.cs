@@ -170,11 +170,11 @@ public class Card : MonoBehaviour
 	{
 		if (_type == 5)
 		{
-			(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("card_" + _type + "_" + _id) as Sprite[])[0];
+			(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("card_" + _type + "_" + _id)[0];
 		}
 		else
 		{
-			(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("card_" + _type + "_" + _id) as Sprite[])[0];
+			(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("card_" + _type + "_" + _id)[0];
 		}
 		iTween.ScaleTo(gameObject, iTween.Hash("x", _initScale, "time", 0.1f, "easeType", "linear", "oncomplete", "complete"));
 	}
@@ -219,14 +219,14 @@ public class Card : MonoBehaviour
 	{
 		_type = type;
 		_id = id;
-		(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("card_" + _type + "_" + _id) as Sprite[])[0];
+		(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("card_" + _type + "_" + _id)[0];
 	}
 	
 	public virtual void setReverseImage()
 	{
 		_type = 0;
 		_id = 0;
-		(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("cardBack") as Sprite[])[0];
+		(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("cardBack")[0];
 	}
 	
 	public virtual void setImageType(int type)

@@ -57,9 +57,9 @@ public class Card_SceneDeck : MonoBehaviour
 	
 	public virtual void setAlpha(float alpha)
 	{
-		Color color = (GetComponent<Image>() as Image).color;
+		Color color = GetComponent<Image>().color;
 		color.a = alpha;
-		(GetComponent<Image>() as Image).color = color;
+		GetComponent<Image>().color = color;
 	}
 	
 	public virtual void setCardType(int cardID, int type, int id)
@@ -96,7 +96,7 @@ public class Card_SceneDeck : MonoBehaviour
 	
 	public virtual void actionOpenEnd()
 	{
-		(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("card_" + _type + "_" + _id) as Sprite[])[0];
+		(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("card_" + _type + "_" + _id)[0];
 		iTween.ScaleTo(gameObject, iTween.Hash("x", _initScale, "time", 0.1f, "easeType", "linear", "oncomplete", "complete"));
 	}
 	
@@ -112,14 +112,14 @@ public class Card_SceneDeck : MonoBehaviour
 	{
 		_type = type;
 		_id = id;
-		(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("card_" + _type + "_" + _id) as Sprite[])[0];
+		(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("card_" + _type + "_" + _id)[0];
 	}
 	
 	public virtual void setReverseImage()
 	{
 		_type = 0;
 		_id = 0;
-		(GetComponent(typeof(Image)) as Image).sprite = (Resources.LoadAll<Sprite>("cardBack") as Sprite[])[0];
+		(GetComponent(typeof(Image)) as Image).sprite = Resources.LoadAll<Sprite>("cardBack")[0];
 	}
 	
 	public virtual void setImageType(int type)

@@ -34,8 +34,8 @@ public class CharacterEfffect : MonoBehaviour
 	
 	public virtual void setAction(int characterID, Boo.Lang.ICallable func)
 	{
-		(_L.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = (Resources.LoadAll<Sprite>("キャラクター_" + characterID + "_完全") as Sprite[])[0];
-		(_R.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = (Resources.LoadAll<Sprite>("キャラクター_" + characterID + "_完全") as Sprite[])[0];
+		(_L.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = Resources.LoadAll<Sprite>("キャラクター_" + characterID + "_完全")[0];
+		(_R.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = Resources.LoadAll<Sprite>("キャラクター_" + characterID + "_完全")[0];
 		_func = func;
 		_mode = 0;
 		_speed = 0.5f;

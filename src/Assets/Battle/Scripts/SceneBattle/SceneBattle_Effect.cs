@@ -63,7 +63,7 @@ private AudioSource _audioSource_Effect_Pikipaki;
 	public virtual void Awake () {		
 		
 		var canvas = GameObject.Find("Canvas").transform;
-		var effffects = GameObject.Find("Efffects").transform;
+		var effects = GameObject.Find("Efffects").transform;
 		
 		for(var i = 0; i < _mojiObjs.Length; i++){
 			_mojiObjNameToIDs[_mojiObjs[i].name] = i;
@@ -72,7 +72,7 @@ private AudioSource _audioSource_Effect_Pikipaki;
 		_characterCamera = (CharacterCamera) GameObject.Find("Character_Camera").GetComponent(typeof(CharacterCamera));
 		_characterCamera.gameObject.SetActive(false);
 
-		_mojiCamera = GameObject.Find("Moji_Camera").gameObject;
+		_mojiCamera = GameObject.Find("Moji_Camera");
 		_mojiCamera.SetActive(false);
 
 		_effectFilm = (EffectFilm)canvas.Find("CharacterEfffectFilm").GetComponent(typeof(EffectFilm));
@@ -82,16 +82,16 @@ private AudioSource _audioSource_Effect_Pikipaki;
 		_clickEvent.gameObject.SetActive(false);
 
 		
-		_particle = (ParticleSystem) effffects.Find("Particle").GetComponent(typeof(ParticleSystem));
+		_particle = (ParticleSystem) effects.Find("Particle").GetComponent(typeof(ParticleSystem));
 		
 		gameObject.AddComponent<TimerFunc>();
 		_timerFunc = (TimerFunc) GetComponent(typeof(TimerFunc));
 		_timerFunc.setLength(100);
 
-		effffects.Find("Characters").gameObject.SetActive(true);
+		effects.Find("Characters").gameObject.SetActive(true);
 		
 		
-		_characterEfffect = effffects.Find("CharacterEfffect").gameObject;
+		_characterEfffect = effects.Find("CharacterEfffect").gameObject;
 		_characterEfffect.SetActive(true);
 		
 		_particle.Stop(true);
@@ -107,12 +107,12 @@ private AudioSource _audioSource_Effect_Pikipaki;
 		var image = (UnityEngine.UI.Image) GameObject.Find("Canvas/Battle/Enemy/Character").GetComponent(typeof(UnityEngine.UI.Image));
 		image.sprite = Resources.LoadAll<Sprite>("BattleCharaE"+Common.getCharacterID())[0];
 		
-		var effffects = GameObject.Find("Efffects").transform;
+		var effects = GameObject.Find("Efffects").transform;
 		
 		_faceImageName = "キャラクター_" + Common.getCharacterID() + "_表情_";
 		
 		
-		GameObject characters = effffects.Find("Characters").gameObject;
+		GameObject characters = effects.Find("Characters").gameObject;
 
 		int length = Common.getCharacterLength ();
 		for(int i = 0; i < length; i++){

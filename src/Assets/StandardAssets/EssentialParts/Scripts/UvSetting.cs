@@ -13,10 +13,10 @@ public class UvSetting : MonoBehaviour
     public float    lengthY = 1;                      // Y：分割数
 
     // save
-    private int     _saveOffsetX = -1;
-    private int     _saveOffsetY = -1;
     private int     _saveLengthX = -1;
     private int     _saveLengthY = -1;
+    private int     _saveOffsetX = -1;
+    private int     _saveOffsetY = -1;
 
     private Vector2 _offset = new Vector2(0, 0);
     private Vector2 _scale = new Vector2(0, 0);
@@ -39,11 +39,11 @@ public class UvSetting : MonoBehaviour
     public virtual void setTextureOffsetNums(int x, int y, int lengthX, int lengthY)
     {
         // 分割数
-        if (_saveOffsetX != lengthX || _saveOffsetY != lengthY)
+        if (_saveLengthX != lengthX || _saveLengthY != lengthY)
         {
-            _saveOffsetX = lengthX;
-            _saveOffsetY = lengthY;
-            _saveLengthX = -1;                              // 開始地点も新しい分割数で計算し直す
+            _saveLengthX = lengthX;
+            _saveLengthY = lengthY;
+            _saveOffsetX = -1;                              // 開始地点も新しい分割数で計算し直す
 
             _scale.x = 1.0f / lengthX;
             _scale.y = 1.0f / lengthY;
@@ -51,10 +51,10 @@ public class UvSetting : MonoBehaviour
         }
 
         // 開始地点
-        if (_saveLengthX != x || _saveLengthY != y)
+        if (_saveOffsetX != x || _saveOffsetY != y)
         {
-            _saveLengthX = x;
-            _saveLengthY = y;
+            _saveOffsetX = x;
+            _saveOffsetY = y;
             _offset.x = _scale.x * x;
             _offset.y = _scale.y * y;
             _offset.y = 1.0f - _offset.y - _scale.y;

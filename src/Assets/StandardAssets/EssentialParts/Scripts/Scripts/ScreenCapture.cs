@@ -25,21 +25,19 @@ public class ScreenCapture : MonoBehaviour
     public virtual void Start()
     {
         // アクティブであればキャプチャの準備を開始する
-        bool me = true;
         Application.targetFrameRate = captureFramerate;
         Time.captureFramerate = captureFramerate;
-        if (gameObject.activeSelf == me)    startCapture();
+        if (gameObject.activeSelf) startCapture();
     }
 
     // キャプチャ撮影開始
     public virtual void startCapture()
     {
-        bool m = true;
         gameObject.SetActive(true);
         if (!System.IO.Directory.Exists(directoryPath)) System.IO.Directory.CreateDirectory(directoryPath);
         directoryPath += "/ScreenCapture_";
         // 開始フラグが立っていれば撮影開始
-        if (start == m)     _recFlag = true;
+        if (start) _recFlag = true;
     }
 
     // キャプチャ撮影終了
@@ -48,21 +46,19 @@ public class ScreenCapture : MonoBehaviour
     // キャプチャ更新
     public virtual void Update ()
     {
-        bool m = true;
-
         // qキーで撮影の開始・停止を切り替える
         if (Input.GetKey("q")) { if (!_inputFlag)
         {
             _inputFlag = true;
             _recFlag = !_recFlag;
-            if (_recFlag == m)      Debug.Log("キャプチャ開始");
+            if (_recFlag) Debug.Log("キャプチャ開始");
             else Debug.Log("キャプチャ停止");
         }
         }
         else _inputFlag = false;
 
         // 出力
-        if (_recFlag == m){
+        if (_recFlag){
             UnityEngine.ScreenCapture.CaptureScreenshot(directoryPath + _flame + ".png");
             _flame++;
             if (endFlame > 0 && _flame > endFlame){

@@ -15,9 +15,8 @@ public class TimerFunc_Simple : MonoBehaviour
     // 関数登録
     public virtual void setFunc(ICallable func, float time)
     {
-        TimerFunc_Simple self_ = this;
         stopFunc();
-        _coroutines = StartCoroutine(self_.onFunc(time, func));
+        _coroutines = StartCoroutine(onFunc(time, func));
     }
 
     // 関数登録解除（破棄）
