@@ -48,15 +48,15 @@ public class DungeonCamera : MonoBehaviour {
 		}
 
 		var count = 0.0f;
-		var tmpX = default(float);
+		var target = default(float);
 		var diffNum = default(float);
 
 		if(_saveDir == 90.0f || _saveDir == 270.0f){
 			diffNum = Mathf.Abs(diffX);
-			tmpX = position.x;
+			target = position.x;
 		}else if(_saveDir == 0 || _saveDir == 180){
 			diffNum = Mathf.Abs(diffZ);
-			tmpX = position.z;
+			target = position.z;
 		}
 		_actionRoop.setUpdateFunc(new CallableAction(() => {
 			var tmp = _moveSpeed * Time.deltaTime;
@@ -70,7 +70,7 @@ public class DungeonCamera : MonoBehaviour {
 
 				if(count > diffNum){
 					var tmpPosition2 = transform.position;
-					tmpPosition2.x = tmpX;
+					tmpPosition2.x = target;
 					transform.position = tmpPosition2;
 					
 					complete();
@@ -83,7 +83,7 @@ public class DungeonCamera : MonoBehaviour {
 
 				if(count > diffNum){
 					var tmpPosition2 = transform.position;
-					tmpPosition2.z = tmpX;
+					tmpPosition2.z = target;
 					transform.position = tmpPosition2;
 					
 					complete();
@@ -124,10 +124,9 @@ public class DungeonCamera : MonoBehaviour {
 			transform.eulerAngles = tmpDir;
 
 			if(count > 90 || count < -90){
-				var tmpDir2 = dir;
-				var tmpDir3 = transform.eulerAngles;
-				tmpDir3.y = tmpDir2;
-				transform.eulerAngles = tmpDir3;
+				var tmpDir2 = transform.eulerAngles;
+				tmpDir2.y = dir;
+				transform.eulerAngles = tmpDir2;
 				complete();
 			}
 

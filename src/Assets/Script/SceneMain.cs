@@ -78,7 +78,7 @@ public class SceneMain : MonoBehaviour {
 	}
 	
 	public virtual void buttonClick_MapDownComp() {
-		GameObject.Find("Film").gameObject.SetActive(false);
+		GameObject.Find("Film").SetActive(false);
 	}
 	
 	public virtual void buttonCollectionClick() {

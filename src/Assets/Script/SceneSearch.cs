@@ -483,7 +483,7 @@ public class SceneSearch : MonoBehaviour
 
     public virtual bool checkCourse(int x, int z)
     {
-        return !(GameObject)_dungeonPartPositionObjs[x + " " + z] ? false : true;
+        return (GameObject)_dungeonPartPositionObjs[x + " " + z];
     }
 
     public virtual DungeonEvent getEvent(int x, int z)

@@ -17,15 +17,12 @@ public class SearchPoint : MonoBehaviour
         gameObject.SetActive(flag);
     }
     public virtual void setBlackColor(){
-        int num = 0;
         Color col = ((Image)GetComponent(typeof(Image))).color;
-        col.r=num;((Image)GetComponent(typeof(Image))).color=col;
-        num=0;
+        col.r=0;((Image)GetComponent(typeof(Image))).color=col;
         col = ((Image)GetComponent(typeof(Image))).color;
-        col.g=num;((Image)GetComponent(typeof(Image))).color=col;
-        num=0;
+        col.g=0;((Image)GetComponent(typeof(Image))).color=col;
         col = ((Image)GetComponent(typeof(Image))).color;
-        col.b=num;((Image)GetComponent(typeof(Image))).color=col;
+        col.b=0;((Image)GetComponent(typeof(Image))).color=col;
 
 
     }

@@ -14,9 +14,8 @@ public class SliceImagePanel : MonoBehaviour
 		_onImage = ((Image)this.transform.Find("On").GetComponent(typeof(Image)));
 		_offImage = ((Image)this.transform.Find("Off").GetComponent(typeof(Image)));
 
-		var a = 0;
 		var color = _onImage.color;
-		color.a = a;
+		color.a = 0;
 		_onImage.color = color;
 	}
 	//set
@@ -37,13 +36,11 @@ public class SliceImagePanel : MonoBehaviour
 	}
 	public virtual void setAlpha(float a)
 	{
-		var b = a;
 		var color = _onImage.color;
-		color.a = b;
+		color.a = a;
 		_onImage.color = color;
-		b = 1 - a;
 		color = _offImage.color;
-		color.a = b;
+		color.a = 1 - a;
 		_offImage.color = color;
 	}
 

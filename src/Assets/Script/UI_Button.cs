@@ -57,17 +57,14 @@ public class UI_Button : MonoBehaviour
 	//テキストの色を変更する
 	public virtual void setTextColor(float r, float g, float b)
 	{
-		var tmp = r;
 		var color = _text.color;
-		color.r = tmp;
+		color.r = r;
 		_text.color = color;
-		tmp = g;
 		color = _text.color;
-		color.g = tmp;
+		color.g = g;
 		_text.color = color;
-		tmp = b;
 		color = _text.color;
-		color.b = tmp;
+		color.b = b;
 		_text.color = color;
 	}
 }

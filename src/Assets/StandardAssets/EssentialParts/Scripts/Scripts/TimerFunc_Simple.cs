@@ -10,22 +10,22 @@ using Boo.Lang;
 [System.Serializable]
 public class TimerFunc_Simple : MonoBehaviour
 {
-    private Coroutine _coroutines;
+    private Coroutine _coroutine;
 
     // 関数登録
     public virtual void setFunc(ICallable func, float time)
     {
         stopFunc();
-        _coroutines = StartCoroutine(onFunc(time, func));
+        _coroutine = StartCoroutine(onFunc(time, func));
     }
 
     // 関数登録解除（破棄）
     public virtual void stopFunc()
     {
-        if (_coroutines != null)
+        if (_coroutine != null)
         {
-            StopCoroutine(_coroutines);
-            _coroutines = null;
+            StopCoroutine(_coroutine);
+            _coroutine = null;
         }
     }
 
