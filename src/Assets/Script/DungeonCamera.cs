@@ -118,9 +118,8 @@ public class DungeonCamera : MonoBehaviour {
 			var tmp = _dirSpeed * Time.deltaTime;
 
 			count += tmp;
-			var dir2 = transform.eulerAngles.y + tmp;
 			var tmpDir = transform.eulerAngles;
-			tmpDir.y = dir2;
+			tmpDir.y += tmp;
 			transform.eulerAngles = tmpDir;
 
 			if(count > 90 || count < -90){

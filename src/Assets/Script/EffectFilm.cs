@@ -115,7 +115,7 @@ public class EffectFilm : MonoBehaviour
 		this._image.color = color;
 		
 		this._completeFunc = func;
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 1, "to", 0, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 1, "to", 0, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"));
 	}
 	
 
@@ -132,7 +132,7 @@ public class EffectFilm : MonoBehaviour
 		this._image.color = color;
 		
 		this._completeFunc = func;
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 0, "to", 1, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", 1, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"));
 	}
 
 
@@ -149,7 +149,7 @@ public class EffectFilm : MonoBehaviour
 		this._image.color = color;
 		
 		this._completeFunc = null;
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 1, "to", 0, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 1, "to", 0, "time", this._time, "onupdate", "setAlpha", "oncomplete", "completeFunc"));
 	}
 
 
@@ -169,7 +169,7 @@ public class EffectFilm : MonoBehaviour
 		this._halfFunc = halfFunc;
 		this._completeFunc = completeFunc;
 
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 1280, "to", 0, "time", this._time * 0.5f, "onupdate", "setX", "oncomplete", "_imageSlideMove"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 1280, "to", 0, "time", this._time * 0.5f, "onupdate", "setX", "oncomplete", "_imageSlideMove"));
 	}
 
 
@@ -179,6 +179,6 @@ public class EffectFilm : MonoBehaviour
 		{
 			this._halfFunc.Call(new object[]{});
 		}	
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 0, "to", -1280, "time", this._time * 0.5f, "onupdate", "setX", "oncomplete", "completeFunc"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", -1280, "time", this._time * 0.5f, "onupdate", "setX", "oncomplete", "completeFunc"));
 	}
 }

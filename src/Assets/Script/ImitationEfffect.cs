@@ -30,15 +30,15 @@ public class ImitationEfffect : MonoBehaviour
 	
 
 		//とぅるるるるるっっj
-		iTween.ShakePosition(this.gameObject, iTween.Hash(new object[]{"y", 2, "x", 2, "delay", 0f, "time", 0.4f}));
+		iTween.ShakePosition(this.gameObject, iTween.Hash("y", 2, "x", 2, "delay", 0f, "time", 0.4f));
 	
 
 		//やってくる！
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 0, "to", 1, "time", 0.2f, "onupdate", "setAlpha", "easeType", "linear"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", 1, "time", 0.2f, "onupdate", "setAlpha", "easeType", "linear"));
 
 
 		//消えむねん☆
-		iTween.ValueTo(this.gameObject, iTween.Hash(new object[]{"from", 1, "to", 0, "time", 0.3f, "delay", 1f, "onupdate", "setAlpha", "oncomplete", "completeFunc", "easeType", "linear"}));
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", 1, "to", 0, "time", 0.3f, "delay", 1f, "onupdate", "setAlpha", "oncomplete", "completeFunc", "easeType", "linear"));
 	}
 
 	

@@ -86,7 +86,7 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		Transform characters = base.transform.Find("Characters");
+		Transform characters = transform.Find("Characters");
 		_characters = new UnityEngine.UI.Image[4];
 		_characterSubs = new UnityEngine.UI.Image[4];
 		int num = 0;
@@ -109,21 +109,21 @@ public class SerifWindow : MonoBehaviour
 			}
 			num++;
 		}
-		_windowImage = base.transform.Find("Window").gameObject.GetComponent<UnityEngine.UI.Image>();
-		_text = base.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>();
-		if (base.transform.Find("Name"))
+		_windowImage = transform.Find("Window").gameObject.GetComponent<UnityEngine.UI.Image>();
+		_text = transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>();
+		if (transform.Find("Name"))
 		{
-			_nameText = base.transform.Find("Name").gameObject.GetComponent<UnityEngine.UI.Text>();
+			_nameText = transform.Find("Name").gameObject.GetComponent<UnityEngine.UI.Text>();
 		}
-		if (base.transform.Find("NextIcon"))
+		if (transform.Find("NextIcon"))
 		{
-			_nextIconImage = base.transform.Find("NextIcon").gameObject.GetComponent<UnityEngine.UI.Image>();
+			_nextIconImage = transform.Find("NextIcon").gameObject.GetComponent<UnityEngine.UI.Image>();
 			_nextIconImageY = _nextIconImage.transform.localPosition.y;
 			setNextIconEnabled(false);
 		}
-		if (base.transform.Find("SkipButton"))
+		if (transform.Find("SkipButton"))
 		{
-			_skipButton = base.transform.Find("SkipButton").gameObject;
+			_skipButton = transform.Find("SkipButton").gameObject;
 		}
 		setText(string.Empty);
 		setVisible(false);
@@ -146,12 +146,12 @@ public class SerifWindow : MonoBehaviour
 	public virtual void resetTextObj()
 	{
 		_text.text = string.Empty;
-		_text = base.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>();
+		_text = transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>();
 	}
 
 	public virtual void setVisible(bool flag)
 	{
-		iTween.Stop(base.gameObject);
+		iTween.Stop(gameObject);
 		if (flag)
 		{
 			if (_textStr != string.Empty)
@@ -161,9 +161,9 @@ public class SerifWindow : MonoBehaviour
 			UnityEngine.Color color = _windowImage.color;
 			color.a = 0.9f;
 			_windowImage.color = color;
-			if (base.transform.Find("Name"))
+			if (transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(true);
+				transform.Find("Name").gameObject.SetActive(true);
 			}
 			if (_skipButton)
 			{
@@ -182,9 +182,9 @@ public class SerifWindow : MonoBehaviour
 			_windowImage.color = color;
 			setCharactersAlpha(0f);
 			setNextIconEnabled(false);
-			if (base.transform.Find("Name"))
+			if (transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(false);
+				transform.Find("Name").gameObject.SetActive(false);
 			}
 			if (_skipButton)
 			{
@@ -230,7 +230,7 @@ public class SerifWindow : MonoBehaviour
 		CharacterAnimationState state = new CharacterAnimationState();
 		state.id = id;
 		state.effectName = effectName;
-		iTween.Stop(base.gameObject);
+		iTween.Stop(gameObject);
 		setNextIconEnabled(false);
 		_effectName = state.effectName;
 		_text.text = string.Empty;
@@ -246,7 +246,7 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void textAnimation()
 	{
-		iTween.MoveTo(base.gameObject, iTween.Hash("time", 0, "delay", 0.005f, "oncomplete", "_textAnimation"));
+		iTween.MoveTo(gameObject, iTween.Hash("time", 0, "delay", 0.005f, "oncomplete", "_textAnimation"));
 	}
 
 	protected virtual void _textAnimation()
@@ -271,7 +271,7 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void endTextAnimation()
 	{
-		iTween.Stop(base.gameObject);
+		iTween.Stop(gameObject);
 		_textAnimationFlag = false;
 		_text.text = _textStr;
 		int length = _characters.Length;
@@ -308,7 +308,7 @@ public class SerifWindow : MonoBehaviour
 		setNextIconEnabled(true);
 		if (_nextIconImage != null)
 		{
-			iTween.MoveTo(base.gameObject, iTween.Hash("time", 0, "delay", 0.5f, "oncomplete", "_nextIconAnimation"));
+			iTween.MoveTo(gameObject, iTween.Hash("time", 0, "delay", 0.5f, "oncomplete", "_nextIconAnimation"));
 		}
 	}
 
@@ -338,15 +338,15 @@ public class SerifWindow : MonoBehaviour
 		{
 			_textStr = _text.text;
 			_text.text = string.Empty;
-			if (base.transform.Find("Name"))
+			if (transform.Find("Name"))
 			{
 				_textName = _nameText.text;
 				_nameText.text = string.Empty;
 			}
 			setNextIconEnabled(false);
-			if (base.transform.Find("Name"))
+			if (transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(false);
+				transform.Find("Name").gameObject.SetActive(false);
 			}
 			if (_skipButton)
 			{
@@ -375,8 +375,8 @@ public class SerifWindow : MonoBehaviour
 					}
 				}
 			}
-			iTween.Stop(base.gameObject);
-			iTween.ValueTo(base.gameObject, iTween.Hash("from", from, "to", to, "time", 0.4f, "onupdate", "setWindowAlpha", "oncomplete", "tmpCompleteFunc"));
+			iTween.Stop(gameObject);
+			iTween.ValueTo(gameObject, iTween.Hash("from", from, "to", to, "time", 0.4f, "onupdate", "setWindowAlpha", "oncomplete", "tmpCompleteFunc"));
 		}
 		else
 		{
@@ -396,9 +396,9 @@ public class SerifWindow : MonoBehaviour
 		}
 		if (_visibleFlag && a == 1f)
 		{
-			if (base.transform.Find("Name"))
+			if (transform.Find("Name"))
 			{
-				base.transform.Find("Name").gameObject.SetActive(true);
+				transform.Find("Name").gameObject.SetActive(true);
 			}
 			if (_skipButton)
 			{
@@ -427,7 +427,7 @@ public class SerifWindow : MonoBehaviour
 			{
 				_characterSelectID = id;
 				_tmpFunc = func;
-				iTween.ValueTo(base.gameObject, iTween.Hash("from", 0, "to", 1, "time", 0.4f, "onupdate", "setCharacterAlpha", "oncomplete", "tmpCompleteFunc"));
+				iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1, "time", 0.4f, "onupdate", "setCharacterAlpha", "oncomplete", "tmpCompleteFunc"));
 			}
 			else if (func != null)
 			{
@@ -519,12 +519,12 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterAnimation(int id, string animationName, ICallable func)
 	{
 		_tmpFunc = func;
-		if (id <= 0 || !base.transform.Find("Characters/Character_" + id))
+		if (id <= 0 || !transform.Find("Characters/Character_" + id))
 		{
 			tmpCompleteFunc();
 			return;
 		}
-		Transform characters = base.transform.Find("Characters");
+		Transform characters = transform.Find("Characters");
 		GameObject character = characters.Find("Character_" + id).gameObject;
 		Vector3 position = character.transform.position;
 		if (character != null)
@@ -545,7 +545,7 @@ public class SerifWindow : MonoBehaviour
 				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.3f, "easeType", "easeOutBack"));
 				position.x += 10f;
 				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.4f, "easeType", "easeOutBack"));
-				iTween.MoveTo(base.gameObject, iTween.Hash("time", 0.6f, "oncomplete", "tmpCompleteFunc"));
+				iTween.MoveTo(gameObject, iTween.Hash("time", 0.6f, "oncomplete", "tmpCompleteFunc"));
 			}
 		}
 		else
@@ -556,7 +556,7 @@ public class SerifWindow : MonoBehaviour
 
 	public virtual void setCharacter(int id, string name)
 	{
-		Transform character = base.transform.Find(name);
+		Transform character = transform.Find(name);
 		if (character != null)
 		{
 			_characters[id] = (UnityEngine.UI.Image)character.GetComponent(typeof(UnityEngine.UI.Image));

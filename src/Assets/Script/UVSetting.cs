@@ -31,16 +31,16 @@ public class UVSetting : MonoBehaviour
 			_saveLengthX = lengthX;
 			_saveLengthY = lengthY;
 			_saveOffsetX = -1;
-			_scale.x = 1.0f / (float)lengthX;
-			_scale.y = 1.0f / (float)lengthY;
+			_scale.x = 1.0f / lengthX;
+			_scale.y = 1.0f / lengthY;
 			_material.SetTextureScale("_MainTex", _scale);
 		}
 		if (_saveOffsetX != x || _saveOffsetY != y)
 		{
 			_saveOffsetX = x;
 			_saveOffsetY = y;
-			_offset.x = _scale.x * (float)x;
-			_offset.y = _scale.y * (float)y;
+			_offset.x = _scale.x * x;
+			_offset.y = _scale.y * y;
 			_offset.y = 1.0f - _offset.y - _scale.y;
 			_material.SetTextureOffset("_MainTex", _offset);
 		}
