@@ -29,8 +29,8 @@ public class DungeonIcons : MonoBehaviour {
 	// アイコン数の設定
 	//============================================================
 	public void setIconLength(int num){
-		var num2 = _icons.Length;
-		for(var i=0;i<num2;i++){
+		var length = _icons.Length;
+		for(var i=0;i<length;i++){
 			if(num > i){
 				_icons[i].gameObject.SetActive(true);
 			}else{

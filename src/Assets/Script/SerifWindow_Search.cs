@@ -24,13 +24,13 @@ public class SerifWindow_Search : MonoBehaviour
 
 	public virtual void Start()
 	{
-		_serifWindow.setVisible(flag: false);
+		_serifWindow.setVisible(false);
 	}
 
 	public virtual void setTextAnimation(string str, int id, string effectName, ICallable func)
 	{
 		_serifWindow.resetTextObj();
-		_serifWindow.setVisible(flag: true);
+		_serifWindow.setVisible(true);
 		_serifWindow.setTextAnimation(str, id, effectName, func);
 	}
 

@@ -70,7 +70,7 @@ public class UVSetting : MonoBehaviour
 
 	private Material _material;
 
-	public UVSetting() : base()
+	public UVSetting()
 	{
 		lengthX = 1f;
 		lengthY = 1f;
