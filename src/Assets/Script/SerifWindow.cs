@@ -519,16 +519,10 @@ public class SerifWindow : MonoBehaviour
 	public virtual void setCharacterAnimation(int id, string animationName, ICallable func)
 	{
 		_tmpFunc = func;
-		if (id <= 0 || !transform.Find("Characters/Character_" + id))
-		{
-			tmpCompleteFunc();
-			return;
-		}
-		Transform characters = transform.Find("Characters");
-		GameObject character = characters.Find("Character_" + id).gameObject;
-		Vector3 position = character.transform.position;
+		Transform character = transform.Find("Characters/Character_" + id);
 		if (character != null)
 		{
+			Vector3 position = character.position;
 			if (animationName == "test")
 			{
 				return;
@@ -536,15 +530,15 @@ public class SerifWindow : MonoBehaviour
 			if (animationName == "sway")
 			{
 				position.x += 15f;
-				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "easeType", "easeOutBack"));
+				iTween.MoveTo(character.gameObject, iTween.Hash("position", position, "time", 0.1f, "easeType", "easeOutBack"));
 				position.x -= 20f;
-				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.1f, "easeType", "easeOutBack"));
+				iTween.MoveTo(character.gameObject, iTween.Hash("position", position, "time", 0.1f, "delay", 0.1f, "easeType", "easeOutBack"));
 				position.x += 20f;
-				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.2f, "easeType", "easeOutBack"));
+				iTween.MoveTo(character.gameObject, iTween.Hash("position", position, "time", 0.1f, "delay", 0.2f, "easeType", "easeOutBack"));
 				position.x -= 20f;
-				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.3f, "easeType", "easeOutBack"));
+				iTween.MoveTo(character.gameObject, iTween.Hash("position", position, "time", 0.1f, "delay", 0.3f, "easeType", "easeOutBack"));
 				position.x += 10f;
-				iTween.MoveTo(character, iTween.Hash("position", position, "time", 0.1f, "delay", 0.4f, "easeType", "easeOutBack"));
+				iTween.MoveTo(character.gameObject, iTween.Hash("position", position, "time", 0.1f, "delay", 0.4f, "easeType", "easeOutBack"));
 				iTween.MoveTo(gameObject, iTween.Hash("time", 0.6f, "oncomplete", "tmpCompleteFunc"));
 			}
 		}
