@@ -32,17 +32,17 @@ public class EffectFilm : MonoBehaviour
 	{
 		int red = r;
 		UnityEngine.Color color = this._image.color;
-		color.r = red;
+		color.r = red / 255f;
 		this._image.color = color;
 		
 		int green = g;
 		UnityEngine.Color color1 = this._image.color;
-		color1.g = green;
+		color1.g = green / 255f;
 		this._image.color = color1;
 		
 		int blue = b;
 		UnityEngine.Color color2 = this._image.color;
-		color2.b = blue;
+		color2.b = blue / 255f;
 		this._image.color = color2;
 	}
 	

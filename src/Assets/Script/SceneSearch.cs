@@ -416,7 +416,7 @@ public class SceneSearch : MonoBehaviour
             }
         }
 
-        if(type!="Warp")
+        if(type!="Warp" && type!="Boss")
         {
             _inputFlag=true;
             buttonMove();
